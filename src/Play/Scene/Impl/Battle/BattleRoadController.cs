@@ -1,0 +1,273 @@
+// ============================================================
+// Describe: 冰雪球场景的道路控制器
+// CreateTime: 2017/11/10 11:37:09
+// ============================================================
+
+using Common.Event;
+using Common.Utils;
+using Play.Road;
+using UnityEngine;
+
+namespace Play.Scene.Impl.Battle
+{
+    public class BattleRoadController : BattleController
+    {
+        private bool mFirstStart = true;
+        private int mItemOffset;
+        private int mPropIndex;
+        private int mNextObstructIndex;
+        private int mNextFunctionIndex;
+        private int mNextDiamondIndex;
+        private float[] mCoinHorizonals;
+
+        private int mPreShieldIndex;
+
+        private System.Collections.Generic.List<RoadProp> TMP_ROADPROPS = new System.Collections.Generic.List<RoadProp>(5);
+        private System.Collections.Generic.List<int> mRequestProp = new System.Collections.Generic.List<int>(5);
+
+        public BattleRoadController(BattleScene scene, BattleModel model, EventDispatcher eventDispatcher)
+            : base(scene, model, eventDispatcher)
+        {
+
+        }
+
+        #region 方法
+
+        #region 进入场景
+        public override void OnJoinScene()
+        {
+            base.OnJoinScene();
+            ConstructRoad();
+        }
+
+        protected override void OnPreStart()
+        {
+            if (!mFirstStart)
+            {
+                ConstructRoad();
+            }
+            mFirstStart = false;
+        }
+        #endregion
+
+        #region 构建道路
+        private void ConstructRoad()
+        {
+            // 清除滑道数据
+            DisposeRoad();
+            ClearRoadProp();
+
+            // 创建道具
+            mItemOffset = -1;
+            mPropIndex = -1;
+            mRequestProp.Clear();
+            mNextFunctionIndex = Random.Range(150, 200);
+            mNextDiamondIndex = 1000;
+            mPreShieldIndex = -500;
+
+            // 创建第一个障碍物的下标
+            mNextObstructIndex = Random.Range(4, 7);
+            mCoinHorizonals = RoadPropBuilder.GetRandomCoin();
+
+            // 初始化道路
+            RoadManager roadManager = new RoadManager();
+            roadManager.roadMaterial = GameConst.ROAD_MATERIAL;
+            roadManager.AddEventListener("add_road_item", OnAddRoadItem);
+            roadManager.AddEventListener("remove_road_item", OnRemoveRoadItem);
+            roadManager.Start();
+
+            // 设定场景
+            scene.roadManager = roadManager;
+        }
+
+        private void OnAddRoadItem(IEvent evt)
+        {
+            RoadItemData data = (RoadItemData)evt.Data;
+            RoadItemContainer container = data.roadItem;
+
+            TMP_ROADPROPS.Clear();
+
+            int i = mItemOffset + 1;
+            for (; i <= container.RoadTransforms.Count - 1; i++)
+            {
+                mPropIndex++;
+                RoadTransform roadTransform = container.RoadTransforms[i];
+
+                float[] horizonals;
+                int propType;
+
+                if (mPropIndex == mNextObstructIndex)
+                {
+                    // 障碍物
+                    horizonals = RoadPropBuilder.GetRandomObstruct();
+                    propType = 1;
+                    mNextObstructIndex = mPropIndex + Random.Range(4, 7);
+                    mCoinHorizonals = RoadPropBuilder.GetRandomCoin();
+                }
+                else
+                {
+                    horizonals = mCoinHorizonals;
+                    propType = 2;
+                }
+
+                if (horizonals != null)
+                    CreateProps(propType, horizonals, roadTransform, ref TMP_ROADPROPS);
+
+                if (mPropIndex == mNextFunctionIndex)
+                {
+                    mRequestProp.Add(GetFunctionProp(mPropIndex));
+                    mNextFunctionIndex += Random.Range(150, 200);
+                }
+
+                if (mPropIndex == mNextDiamondIndex)
+                {
+                    float value = Random.value;
+                    if (value < 1f)
+                        mRequestProp.Add(3);
+                    mNextDiamondIndex += 1000;
+                }
+
+                if (mRequestProp.Count > 0)
+                {
+                    if (horizonals == null || horizonals.Length == 1)
+                    {
+                        int prop = mRequestProp[0];
+                        mRequestProp.RemoveAt(0);
+
+                        if (horizonals == null)
+                        {
+                            CreateProp(prop, 0.5f, roadTransform, ref TMP_ROADPROPS);
+                        }
+                        else
+                        {
+                            CreateProp(prop, (horizonals[0] + 0.5f) % 1f, roadTransform, ref TMP_ROADPROPS);
+                        }
+                    }
+                }
+            }
+
+            mItemOffset = (i - 1) - (container.RoadTransforms.Count - 1);
+            scene.AddRoadProp(container.Id, TMP_ROADPROPS);
+            TMP_ROADPROPS.Clear();
+        }
+
+        private void CreateProps(int propType, float[] horizonals, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
+        {
+            for (int i = 0, length = horizonals.Length; i < length; i++)
+            {
+                CreateProp(propType, horizonals[i], roadTransform, ref list);
+            }
+        }
+
+        private void CreateProp(int propType, float horizonal, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
+        {
+            float handleHorizonal = horizonal * 0.8f * 2 - 0.8f;
+            RoadProp prop = RoadProp.Create(propType);
+            Transform transform = prop.ResTransform;
+            transform.position = roadTransform.position + roadTransform.rotation * (Vector3.right * handleHorizonal);
+            transform.rotation = roadTransform.rotation;
+
+            list.Add(prop);
+        }
+
+        private int GetFunctionProp(int index)
+        {
+            while (true)
+            {
+                int functionProp = GetRandomFunctionProp();
+
+                if (functionProp == 6)
+                {
+                    if (model.ShieldTimes > 0 || index - mPreShieldIndex < 500)
+                        continue;
+
+                    mPreShieldIndex = index;
+                }
+
+                return functionProp;
+            }
+        }
+
+        private int GetRandomFunctionProp()
+        {
+            float random = UnityEngine.Random.value;
+
+            for (int i = 0; i < GameConst.FUNCTION_PROP_RATES.Length; i++)
+            {
+                if (random <= GameConst.FUNCTION_PROP_RATES[i])
+                    return GameConst.FUNCTION_PROPS[i];
+            }
+
+            return GameConst.FUNCTION_PROPS[GameConst.FUNCTION_PROPS.Length - 1];
+        }
+
+        private void OnRemoveRoadItem(IEvent evt)
+        {
+            RoadItemData data = (RoadItemData)evt.Data;
+            RoadItemContainer container = data.roadItem;
+
+            var list = scene.GetRoadProps(container.Id);
+
+            if (list != null)
+            {
+                scene.RemoveRoadProps(container.Id);
+                for (int i = 0; i < list.Count; i++)
+                {
+                    RoadProp prop = list[i];
+                    RoadProp.Release(prop);
+                }
+            }
+        }
+
+        private void ClearRoadProp()
+        {
+            var allPropData = scene.GetAllRoadProp();
+
+            foreach (var kvp in allPropData)
+            {
+                for (int i = 0; i < kvp.Value.Count; i++)
+                {
+                    RoadProp prop = kvp.Value[i];
+                    RoadProp.Release(prop);
+                }
+            }
+
+            scene.ClearAllRoadProp();
+        }
+        #endregion
+
+        #region 帧更新
+        public override void Update(float time)
+        {
+            if (!isStart || scene.IsLock)
+                return;
+
+            // 道路跟随
+            scene.roadManager.Move(scene.MoveDistance);
+        }
+        #endregion
+
+        #region 离开场景
+        // 离开该场景，此时一般是，调用ISceneManager.changeScene后，会离开上一场景
+        public override void OnLeaveScene()
+        {
+            ClearRoadProp();
+            DisposeRoad();
+            base.OnLeaveScene();
+        }
+        #endregion
+
+        private void DisposeRoad()
+        {
+            if (scene.roadManager != null)
+            {
+                RoadManager roadManager = scene.roadManager;
+                roadManager.RemoveEventListener("add_road_item", OnAddRoadItem);
+                roadManager.RemoveEventListener("remove_road_item", OnRemoveRoadItem);
+                roadManager.Dispose();
+                scene.roadManager = null;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,87 @@
+using Common.Event;
+using Play.Effect;
+using Play.Road;
+using UnityEngine;
+
+namespace Play.Scene.Impl.Battle
+{
+    public class PropTrigger_Diamond : PropTrigger
+    {
+        private const float MOVE_TIME = 0.05f;
+        
+        private RoadProp mProp;
+        
+        private float mTime;
+        
+        private Vector3 mDirection;
+        
+        public PropTrigger_Diamond(BattleScene scene, BattleModel model, EventDispatcher eventDispatcher) : base(scene, model, eventDispatcher)
+        {
+        }
+
+        public override void OnTrigger(RoadProp prop)
+        {
+            base.OnTrigger(prop);
+            
+            mProp = prop;
+            mTime = 0f;
+            mDirection = mProp.ResTransform.position - scene.ball.ResTransform.position;
+
+            eventDispatcher.AddEventListener("hitObstruct", OnHitObstruct);
+        }
+        
+        private void OnHitObstruct(IEvent evt)
+        {
+            AddDiamond();
+            OnCompleted();
+        }
+        
+        public override void Update(float time)
+        {
+            base.Update(time);
+            
+            mTime += time;
+            
+            if (mTime >= MOVE_TIME)
+            {
+                var e = EffectItemUtil.ShowEffect("battle/effect_hitcoin", scene.ball.ResTransform, 0.1f);
+                AudioSound.PlayHitDiamond(e.ResGameObject);
+                
+                AddDiamond();
+                OnCompleted();
+            }
+            else
+            {
+                Vector3 center = scene.ball.ResTransform.position;
+                float percent = 1f - mTime / MOVE_TIME;
+
+                var transform = mProp.ResTransform;
+                transform.position = center + mDirection * percent;
+            }
+        }
+        
+        private void AddDiamond()
+        {
+            LocalStore.Diamond ++;
+            model.Diamond += 1;
+        }
+        
+        private void ReleaseRoadProp()
+        {
+            if (mProp != null)
+            {
+                mProp.ResTransform.localScale = Vector3.one;
+                ReleaseProp(mProp);
+                mProp = null;
+            }
+        }
+        
+        public override void Dispose()
+        {
+            ReleaseRoadProp();
+            
+            eventDispatcher.RemoveEventListener("hitObstruct", OnHitObstruct);
+            base.Dispose();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Play.Scene
+{
+    public class SceneNames
+    {
+        public const string Main = "main";
+
+        public const string BALL = "ball";
+
+        public const string Battle = "battle";
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Test
+{
+    public class TestSnapshot : MonoBehaviour
+    {
+        // Update is called once per frame
+        void Update()
+        {
+            if (Input.GetKeyUp(KeyCode.A))
+            {
+                Share.TakeSnapshotBehaviour.Get(Camera.main.gameObject).TakeAndSaveSanpshot((path, texture) =>
+                {
+                    Debug.Log("path:" + path);
+                });
+            }
+        }
+    }
+}
