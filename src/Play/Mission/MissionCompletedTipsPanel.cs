@@ -57,7 +57,7 @@ namespace Play.Mission
 
         public void Show()
         {
-            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.SYSTEM);
+            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.Top);
         }
 
         public void Close()

@@ -50,11 +50,13 @@ namespace Play.Mission
                 if (info.Coin > 0)
                 {
                     tips = string.Format("获得{0}金币", info.Coin);
+                    LocalStore.Coin += info.Coin;
                     TalkingDataFacade.OnReward(info.Coin, "Mission_Coin");
                 }
                 else
                 {
                     tips = string.Format("获得{0}钻石", info.Diamond);
+                    LocalStore.Diamond += info.Diamond;
                     TalkingDataFacade.OnReward(info.Diamond, "Mission_Diamond");
                 }
 

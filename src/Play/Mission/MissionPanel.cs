@@ -41,7 +41,7 @@ namespace Play.Mission
         #region 公共接口
         public void Show()
         {
-            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.POPUP);
+            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.Dialog);
         }
 
         public void Close()

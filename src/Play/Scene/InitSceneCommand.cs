@@ -1,7 +1,6 @@
 using System;
 
 using Common.Command;
-using Logic;
 
 namespace Play.Scene
 {

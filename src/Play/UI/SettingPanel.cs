@@ -62,7 +62,7 @@ namespace Play.UI
 
         public void Show()
         {
-            UIManager.Instance.AddUI(this, UIManager.WINDOW_UI_LAYER);
+            UIManager.Instance.AddUI(this, UILayer.Dialog);
         }
 
         public void Close()

@@ -35,7 +35,7 @@ namespace UI.Play.System
 
         public void Show()
         {
-            UIManager.Instance.AddUI(this, UIManager.WINDOW_UI_LAYER);
+            UIManager.Instance.AddUI(this, UILayer.Dialog);
         }
 
         public void Close()

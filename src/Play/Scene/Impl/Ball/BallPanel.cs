@@ -66,7 +66,7 @@ namespace Play.Scene.Impl.Ball
 
         public void Show()
         {
-            global::UI.UIManager.Instance.AddUI(this, global::UI.UIManager.Layer.NORMAL);
+            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.Base);
         }
 
         public void Close()

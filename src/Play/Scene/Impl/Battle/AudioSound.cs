@@ -37,7 +37,7 @@ namespace Play.Scene.Impl.Battle
             AudioManager.Instance.PlaySound(BallExplosion, false);
         }
 
-        public static void PlayBallEnd(GameObject target)
+        public static void PlayBallEnd()
         {
             AudioManager.Instance.PlaySound(BattleEnd, false);
         }

@@ -4,7 +4,6 @@
 // ============================================================
 
 using Common.Event;
-using Common.Utils;
 using Common.Manager;
 using DG.Tweening;
 using UnityEngine;

@@ -5,7 +5,6 @@
 
 using Audio;
 using Common.Event;
-using Common.Utils;
 using Play.Mission;
 using System.Collections.Generic;
 using UnityEngine;

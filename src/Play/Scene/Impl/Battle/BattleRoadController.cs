@@ -4,7 +4,6 @@
 // ============================================================
 
 using Common.Event;
-using Common.Utils;
 using Play.Road;
 using UnityEngine;
 

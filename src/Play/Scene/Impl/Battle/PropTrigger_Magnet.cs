@@ -43,7 +43,7 @@ namespace Play.Scene.Impl.Battle
         public override void OnTrigger(RoadProp prop)
         {
             base.OnTrigger(prop);
-            MagnetPropLevelInfo info = (MagnetPropLevelInfo)RoadPropConfig.GetLevelInfo(EPropType.MAGNET, LocalStore.GetLevel(EPropType.MAGNET));
+            MagnetPropLevelInfo info = (MagnetPropLevelInfo)RoadPropConfig.GetLevelInfo(RoadProp.TYPE_MAGNET, LocalStore.GetLevel(RoadProp.TYPE_MAGNET));
             ReleaseProp(prop);
             model.TotalMagnetTime = info.Time;
             model.MagnetTime = info.Time;
@@ -64,7 +64,7 @@ namespace Play.Scene.Impl.Battle
 
         private void OnItemCompleted(CoinPropItem item)
         {
-            object extra = item.Prop.GetExtra(RoadProp.EXTRA_COIN_VALUE);
+            object extra = item.Prop.GetExtra(RoadPropExtra.COIN);
             int coin = extra == null ? 1 : (int)extra;
             model.Coin += coin;
             item.RemoveCompletedCallback(OnItemCompleted);
@@ -114,7 +114,7 @@ namespace Play.Scene.Impl.Battle
                 for (int j = props.Count - 1; j >= 0; --j)
                 {
                     RoadProp prop = props[j];
-                    if (prop.Type == EPropType.COIN)
+                    if (prop.Type == RoadProp.TYPE_COIN)
                     {
                         if (Vector3.Distance(prop.ResTransform.position, position) <= RADIUS)
                         {

@@ -26,7 +26,7 @@ namespace Play.Scene.Impl.Battle
         {
             base.OnTrigger(prop);
             ReleaseProp(prop);
-            ShieldPropLevelInfo info = (ShieldPropLevelInfo)RoadPropConfig.GetLevelInfo(EPropType.SHIELD, LocalStore.GetLevel(EPropType.SHIELD));
+            ShieldPropLevelInfo info = (ShieldPropLevelInfo)RoadPropConfig.GetLevelInfo(RoadProp.TYPE_SHIELD, LocalStore.GetLevel(RoadProp.TYPE_SHIELD));
             model.ShieldTimes += info.Times;
 
             if (mShieldEffect == null)

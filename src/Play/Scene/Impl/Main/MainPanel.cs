@@ -77,7 +77,7 @@ namespace Play.Scene.Impl.Main
 
         public void Show()
         {
-            UIManager.Instance.AddUI(this, UIManager.MAIN_UI_LAYER);
+            UIManager.Instance.AddUI(this, UILayer.Base);
         }
 
         public void Close()

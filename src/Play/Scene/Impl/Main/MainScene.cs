@@ -64,7 +64,7 @@ namespace Play.Scene.Impl.Main
                 bool show = false;
                 for (int i = 0; i < group.progresses.Length; ++i)
                 {
-                    if (group.progresses[i].state != MissionState.END)
+                    if (group.progresses[i].state != MissionState.OVER)
                     {
                         show = true;
                         break;

@@ -1,0 +1,11 @@
+// Stand-in for Unity's UnityEngine.Ray (no Unity here): an origin and a normalized direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+    }
+}

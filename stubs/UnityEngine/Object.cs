@@ -1,0 +1,253 @@
+// Stand-in for Unity's UnityEngine.Object (no Unity here): names, Instantiate (deep copy of a GameObject tree), Destroy, null for destroyed objects.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        [NonSerialized] internal bool mDestroyed;
+        [NonSerialized] internal bool mDestroyQueued;
+        [NonSerialized] private string mName;
+
+        public virtual string name
+        {
+            get { return mName; }
+            set { mName = value; }
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().Name + ")";
+        }
+
+        #region null semantics (a destroyed object equals null, as in Unity)
+        private static bool IsNull(Object o)
+        {
+            return (object)o == null || o.mDestroyed;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn)
+            {
+                return an && bn;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
+
+        public override bool Equals(object other)
+        {
+            // 按引用比较, 这样 List/Dictionary 里的已销毁对象也不会互相混淆
+            return ReferenceEquals(this, other);
+        }
+
+        public override int GetHashCode()
+        {
+            return RuntimeHelpers.GetHashCode(this);
+        }
+        #endregion
+
+        #region Destroy
+        public static void Destroy(Object obj)
+        {
+            if (IsNull(obj) || obj.mDestroyQueued)
+            {
+                return;
+            }
+            obj.mDestroyQueued = true;
+            PlayerLoop.QueueDestroy(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            // 这里只有一个场景, 没有场景切换, 什么都不用做
+        }
+        #endregion
+
+        #region Instantiate
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Clone(original, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Clone(original, parent);
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return Clone(original, null);
+        }
+
+        private static Object Clone(Object original, Transform parent)
+        {
+            if (IsNull(original))
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
+            GameObject srcGo = original as GameObject;
+            if (srcGo == null && original is Component)
+            {
+                srcGo = ((Component)original).gameObject;
+            }
+            if (srcGo == null)
+            {
+                Object copy = (Object)original.MemberwiseClone();
+                copy.mDestroyQueued = false;
+                return copy;
+            }
+
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject root = CloneTree(srcGo, map);
+            foreach (KeyValuePair<Object, Object> kv in map)
+            {
+                if (kv.Key is Component)
+                {
+                    CopyFields(kv.Key, kv.Value, map);
+                }
+            }
+            root.name = srcGo.name + "(Clone)";
+            if (parent != null)
+            {
+                root.transform.SetParent(parent, false);
+            }
+            else if (srcGo.transform.parent != null)
+            {
+                root.transform.position = srcGo.transform.position;
+                root.transform.rotation = srcGo.transform.rotation;
+            }
+            root.AwakeTree();
+            return original is GameObject ? root : map[original];
+        }
+
+        private static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        {
+            GameObject go = new GameObject(src.name, false, src.transform is RectTransform);
+            go.tag = src.tag;
+            go.layer = src.layer;
+            go.mActiveSelf = src.mActiveSelf;
+            map[src] = go;
+            map[src.transform] = go.transform;
+            foreach (Component c in src.mComponents)
+            {
+                if (c is Transform)
+                {
+                    continue;
+                }
+                Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                go.Attach(copy);
+                map[c] = copy;
+            }
+            foreach (Transform child in src.transform.mChildren)
+            {
+                GameObject childCopy = CloneTree(child.gameObject, map);
+                childCopy.transform.mParent = go.transform;
+                go.transform.mChildren.Add(childCopy.transform);
+            }
+            return go;
+        }
+
+        // 复制组件字段: 引擎组件复制全部字段 (标记 NonSerialized 的除外), 游戏脚本只复制 public 字段 (同 Unity 的序列化)
+        private static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+        {
+            for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            {
+                bool engine = t.Assembly == typeof(Object).Assembly;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || (!engine && !f.IsPublic))
+                    {
+                        continue;
+                    }
+                    object value;
+                    if (CopyValue(f.GetValue(src), f.FieldType, engine, map, out value))
+                    {
+                        f.SetValue(dst, value);
+                    }
+                }
+            }
+        }
+
+        private static bool CopyValue(object v, Type type, bool engine, Dictionary<Object, Object> map, out object result)
+        {
+            result = v;
+            if (v == null || v is string || type.IsValueType || v.GetType().IsValueType)
+            {
+                return true;
+            }
+            if (v is Object)
+            {
+                Object copy;
+                if (map.TryGetValue((Object)v, out copy))
+                {
+                    result = copy;
+                }
+                return true;
+            }
+            if (v is Array)
+            {
+                Array src = (Array)v;
+                Type elem = v.GetType().GetElementType();
+                Array dst = Array.CreateInstance(elem, src.Length);
+                for (int i = 0; i < src.Length; i++)
+                {
+                    object e;
+                    if (CopyValue(src.GetValue(i), elem, engine, map, out e))
+                    {
+                        dst.SetValue(e, i);
+                    }
+                }
+                result = dst;
+                return true;
+            }
+            Type vt = v.GetType();
+            if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList src = (IList)v;
+                IList dst = (IList)Activator.CreateInstance(vt);
+                Type elem = vt.GetGenericArguments()[0];
+                foreach (object item in src)
+                {
+                    object e;
+                    CopyValue(item, elem, engine, map, out e);
+                    dst.Add(e);
+                }
+                result = dst;
+                return true;
+            }
+            if (vt.IsSerializable && !typeof(Delegate).IsAssignableFrom(vt))
+            {
+                object dst;
+                try
+                {
+                    dst = Activator.CreateInstance(vt, true);
+                }
+                catch (MissingMethodException)
+                {
+                    dst = RuntimeHelpers.GetUninitializedObject(vt);
+                }
+                CopyFields(v, dst, map);
+                result = dst;
+                return true;
+            }
+            return engine;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for Unity's UnityEngine.UI (no Unity here): graphics keep their values (text, colour, fill); nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+
+        public bool raycastTarget { get; set; } = true;
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get; set; } = "";
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode
+        {
+            ConstantPixelSize,
+            ScaleWithScreenSize,
+            ConstantPhysicalSize
+        }
+
+        public enum ScreenMatchMode
+        {
+            MatchWidthOrHeight,
+            Expand,
+            Shrink
+        }
+
+        public ScaleMode uiScaleMode { get; set; }
+
+        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+
+        public ScreenMatchMode screenMatchMode { get; set; }
+
+        public float matchWidthOrHeight { get; set; }
+    }
+
+    public class GraphicRaycaster : UIBehaviour
+    {
+    }
+}
