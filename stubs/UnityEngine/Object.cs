@@ -171,7 +171,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || (!engine && !f.IsPublic))
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || (!engine && !f.IsPublic))
                     {
                         continue;
                     }
@@ -231,7 +231,7 @@ namespace UnityEngine
                 result = dst;
                 return true;
             }
-            if (vt.IsSerializable && !typeof(Delegate).IsAssignableFrom(vt))
+            if (vt.IsDefined(typeof(SerializableAttribute), false))
             {
                 object dst;
                 try

@@ -204,7 +204,7 @@ namespace UnityEngine
                 }
                 string member = assignment.Substring(0, eq).Trim();
                 string value = assignment.Substring(eq + 1);
-                if (target == go && member == "active")
+                if (ReferenceEquals(target, go) && member == "active")
                 {
                     go.SetActive(bool.Parse(value));
                     continue;
