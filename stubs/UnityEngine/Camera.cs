@@ -27,7 +27,7 @@ namespace UnityEngine
             {
                 foreach (Camera c in PlayerLoop.sCameras)
                 {
-                    if (!c.mDestroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.CompareTag("MainCamera"))
+                    if (!c.mDestroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera")
                     {
                         return c;
                     }

@@ -47,19 +47,9 @@ namespace UnityEngine
             get { return mTransform; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public int layer { get; set; }
 
         public string tag { get; set; }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
 
         #region active
         public bool activeSelf
@@ -167,18 +157,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in mComponents)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -190,11 +168,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)

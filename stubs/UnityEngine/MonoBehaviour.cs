@@ -31,16 +31,6 @@ namespace UnityEngine
                 routine.mDone = true;
             }
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            PlayerLoop.StopCoroutines(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.StopCoroutines(this, null);
-        }
     }
 
     #region coroutines
@@ -66,7 +56,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour mOwner;
-        internal readonly IEnumerator mRoutine;
         private readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
         internal bool mDone;
         internal int mFrame = -1;
@@ -76,7 +65,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             mOwner = owner;
-            mRoutine = routine;
             mStack.Push(routine);
         }
 

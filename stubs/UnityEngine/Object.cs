@@ -82,20 +82,10 @@ namespace UnityEngine
         #region Instantiate
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Clone(original, null);
+            return (T)Clone(original);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null);
-        }
-
-        private static Object Clone(Object original, Transform parent)
+        private static Object Clone(Object original)
         {
             if (IsNull(original))
             {
@@ -123,11 +113,7 @@ namespace UnityEngine
                 }
             }
             root.name = srcGo.name + "(Clone)";
-            if (parent != null)
-            {
-                root.transform.SetParent(parent, false);
-            }
-            else if (srcGo.transform.parent != null)
+            if (srcGo.transform.parent != null)
             {
                 root.transform.position = srcGo.transform.position;
                 root.transform.rotation = srcGo.transform.rotation;

@@ -30,7 +30,7 @@ namespace UnityEngine
         }
 
         // 局部盒子的 8 个角变到世界后取外包盒
-        internal void BoxToWorld(Vector3 center, Vector3 half, out Vector3 min, out Vector3 max)
+        protected void BoxToWorld(Vector3 center, Vector3 half, out Vector3 min, out Vector3 max)
         {
             min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
             max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
@@ -74,7 +74,5 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-
-        public bool useGravity { get; set; } = true;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's player loop and UnityEngine.Time (no Unity here): the host (console player, tests) runs the game one frame at a time.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -63,17 +62,6 @@ namespace UnityEngine
         internal static void AddCoroutine(Coroutine c)
         {
             sCoroutines.Add(c);
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in sCoroutines)
-            {
-                if (ReferenceEquals(c.mOwner, owner) && (routine == null || ReferenceEquals(c.mRoutine, routine)))
-                {
-                    c.mDone = true;
-                }
-            }
         }
         #endregion
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         }
 
         // GameObject: 预制体描述 <path>.txt; 其他资源: 任意 <path>.<ext> 占位文件生成同类型的空资源; 没有则为 null
-        public static Object Load(string path, Type type)
+        private static Object Load(string path, Type type)
         {
             string key = type.FullName + ":" + path.ToLowerInvariant();
             Object asset;

@@ -1,11 +1,10 @@
 // Stand-in for Unity's UnityEngine.Transform and RectTransform (no Unity here): the hierarchy, local and world position/rotation/scale, UI rectangles.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform mParent;
         [NonSerialized] internal readonly List<Transform> mChildren = new List<Transform>();
@@ -24,11 +23,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return (object)mParent == null ? this : mParent.root; }
-        }
-
         public int childCount
         {
             get { return mChildren.Count; }
@@ -37,11 +31,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return mChildren[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return mChildren.ToArray().GetEnumerator();
         }
 
         public void SetParent(Transform p)

@@ -11,6 +11,9 @@ namespace UnityPlayer
 {
     public static class Program
     {
+        // 点击后运行的时间，如手指抬起
+        private const float CLICK_SECONDS = 0.2f;
+
         public static void Main(string[] args)
         {
             GameObject camera = new GameObject("Main Camera");
@@ -49,7 +52,7 @@ namespace UnityPlayer
                     if (index < found.Count)
                     {
                         ExecuteEvents.Click(found[index]);
-                        PlayerLoop.RunFrame();
+                        PlayerLoop.Run(CLICK_SECONDS);
                     }
                     else
                     {

@@ -45,7 +45,7 @@ namespace Play.Config
         public static BallInfo[] DATA = new BallInfo[]
         {
             new BallInfo(1, true, 0, 0),
-            new BallInfo(2, false, 2000, 0),
+            new BallInfo(2, false, 800, 0),
             new BallInfo(3, false, 5000, 0),
             new BallInfo(4, false, 0, 10),
             new BallInfo(5, false, 8000, 0),

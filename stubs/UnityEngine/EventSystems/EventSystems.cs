@@ -18,20 +18,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left,
-            Right,
-            Middle
-        }
-
         public Vector2 position { get; set; }
-
-        public InputButton button { get; set; }
-
-        public int clickCount { get; set; }
-
-        public GameObject pointerPress { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -78,8 +65,6 @@ namespace UnityEngine.EventSystems
                 Vector3 mouse = Input.mousePosition;
                 PointerEventData data = new PointerEventData();
                 data.position = new Vector2(mouse.x, mouse.y);
-                data.clickCount = 1;
-                data.pointerPress = t.gameObject;
                 StandaloneInputModule.sPointerOver = true;
                 try
                 {

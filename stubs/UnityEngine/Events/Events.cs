@@ -29,11 +29,6 @@ namespace UnityEngine.Events
             mCalls.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            mCalls.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in mCalls.ToArray())
@@ -56,11 +51,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             mCalls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            mCalls.Clear();
         }
 
         public void Invoke(T0 arg0)

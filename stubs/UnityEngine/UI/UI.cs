@@ -8,23 +8,14 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
 
         public bool raycastTarget { get; set; } = true;
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public float fillAmount { get; set; } = 1f;
     }
