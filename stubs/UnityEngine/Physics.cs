@@ -1,5 +1,4 @@
 // Stand-in for Unity's physics components (no Unity here): just enough for trigger contacts (world boxes overlap, see PlayerLoop).
-using System;
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's player loop and UnityEngine.Time (no Unity here): the host (console player, tests) runs the game one frame at a time.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -26,7 +25,7 @@ namespace UnityEngine
     {
         private static readonly List<GameObject> sObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
-        internal static readonly List<Collider> sColliders = new List<Collider>();
+        private static readonly List<Collider> sColliders = new List<Collider>();
         internal static readonly List<Camera> sCameras = new List<Camera>();
         private static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
         private static readonly List<Object> sDestroyQueue = new List<Object>();
@@ -154,28 +153,29 @@ namespace UnityEngine
                     maxs.Add(max);
                 }
             }
+            // 只有带 Rigidbody 的一方才可能产生接触: 从它们出发检查
             HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
             for (int i = 0; i < cs.Count; i++)
             {
-                for (int j = i + 1; j < cs.Count; j++)
+                if (rbs[i] == null)
                 {
-                    if (!cs[i].isTrigger && !cs[j].isTrigger)
-                    {
-                        continue;
-                    }
-                    Rigidbody a = rbs[i], b = rbs[j];
-                    if ((a == null && b == null) || ReferenceEquals(a, b))
+                    continue;
+                }
+                for (int j = 0; j < cs.Count; j++)
+                {
+                    if ((!cs[i].isTrigger && !cs[j].isTrigger) || ReferenceEquals(rbs[i], rbs[j]) || (rbs[j] != null && j < i))
                     {
                         continue;
                     }
                     Vector3 mi = mins[i], ma = maxs[i], mj = mins[j], mb = maxs[j];
                     if (mi.x <= mb.x && mj.x <= ma.x && mi.y <= mb.y && mj.y <= ma.y && mi.z <= mb.z && mj.z <= ma.z)
                     {
-                        contacts.Add((cs[i], cs[j]));
-                        if (!sContacts.Contains((cs[i], cs[j])))
+                        (Collider, Collider) pair = i < j ? (cs[i], cs[j]) : (cs[j], cs[i]);
+                        contacts.Add(pair);
+                        if (!sContacts.Contains(pair))
                         {
-                            entered.Add((cs[i], cs[j]));
+                            entered.Add(pair);
                         }
                     }
                 }
