@@ -140,7 +140,7 @@ namespace UnityPlayer
             if (!(transform is RectTransform))
             {
                 Vector3 p = transform.position;
-                text += string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z);
+                text += string.Format(CultureInfo.InvariantCulture, " ({0:0.##;-0.##;0}, {1:0.##;-0.##;0}, {2:0.##;-0.##;0})", p.x, p.y, p.z);
             }
             Console.WriteLine(text);
             for (int i = 0; i < transform.childCount; i++)
