@@ -49,32 +49,8 @@ public static class G
 
     public static void Run(float seconds) { PlayerLoop.Run(seconds); }
 
-    // 路径以 path 结尾的激活对象（同播放器的 click/show）
-    public static List<GameObject> Find(string path)
-    {
-        List<GameObject> found = new List<GameObject>();
-        foreach (GameObject root in PlayerLoop.GetRootGameObjects())
-        {
-            Collect(root.transform, root.name, path, found);
-        }
-        return found;
-    }
-
-    private static void Collect(Transform t, string full, string path, List<GameObject> found)
-    {
-        if (!t.gameObject.activeInHierarchy)
-        {
-            return;
-        }
-        if (full == path || full.EndsWith("/" + path))
-        {
-            found.Add(t.gameObject);
-        }
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Collect(t.GetChild(i), full + "/" + t.GetChild(i).name, path, found);
-        }
-    }
+    // 路径以 path 结尾的激活对象（播放器的 click/show 所用）
+    public static List<GameObject> Find(string path) { return UnityPlayer.Program.Find(path); }
 
     public static GameObject Obj(string path, int n = 1)
     {

@@ -102,7 +102,7 @@ namespace UnityPlayer
         }
 
         // 路径以 path 结尾的激活对象
-        private static List<GameObject> Find(string path)
+        public static List<GameObject> Find(string path)
         {
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in PlayerLoop.GetRootGameObjects())
