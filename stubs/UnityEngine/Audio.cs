@@ -14,10 +14,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public float volume { get; set; } = 1f;
-
-        public bool mute { get; set; }
-
         // 占位剪辑没有长度: 不循环的声音在播放的那一帧之后就结束了
         public bool isPlaying
         {

@@ -52,7 +52,7 @@ namespace UnityEngine
     {
     }
 
-    // 协程: 可嵌套 IEnumerator, 可等待 null / WaitForSeconds / WaitForEndOfFrame / 另一个 Coroutine
+    // 协程: 可嵌套 IEnumerator, 可等待 null / WaitForSeconds / WaitForEndOfFrame
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour mOwner;
@@ -81,10 +81,6 @@ namespace UnityEngine
             if (mWait is WaitForSeconds)
             {
                 return Time.sTime >= mResumeTime - 1e-6;
-            }
-            if (mWait is Coroutine)
-            {
-                return ((Coroutine)mWait).mDone;
             }
             return true;
         }
@@ -137,11 +133,6 @@ namespace UnityEngine
     internal static class Messages
     {
         private static readonly Dictionary<(Type, string), MethodInfo> sCache = new Dictionary<(Type, string), MethodInfo>();
-
-        internal static bool Has(MonoBehaviour mb, string method, int argCount = 0)
-        {
-            return Find(mb.GetType(), method, argCount) != null;
-        }
 
         private static MethodInfo Find(Type type, string method, int argCount)
         {

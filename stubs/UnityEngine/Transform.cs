@@ -182,21 +182,6 @@ namespace UnityEngine
             return Div(Quaternion.Inverse(mLocalRotation) * (point - localPosition), mLocalScale);
         }
 
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 dir = worldPosition - position;
@@ -248,12 +233,6 @@ namespace UnityEngine
         {
             get { return mAnchoredPosition; }
             set { mAnchoredPosition = value; }
-        }
-
-        public Vector2 sizeDelta
-        {
-            get { return mSizeDelta; }
-            set { mSizeDelta = value; }
         }
 
         public Vector2 offsetMin

@@ -26,14 +26,6 @@ namespace Play.Effect
 
         public Transform ResTransform { get; private set; }
 
-        public void Dispose()
-        {
-            if (ResGameObject != null)
-                Object.Destroy(ResGameObject);
-            ResGameObject = null;
-            ResTransform = null;
-        }
-
         #region 创建、回收
         /// <summary>
         /// 创建特效（优先从缓存中取）
@@ -71,11 +63,6 @@ namespace Play.Effect
         {
             value.ResTransform.SetParent(null, false);
             value.ResGameObject.SetActive(false);
-        }
-
-        public override void Clean(string key, EffectItem value)
-        {
-            value.Dispose();
         }
     }
 }
