@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object (no Unity here): names, Instantiate (deep copy of a GameObject tree), Destroy, null for destroyed objects.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -80,27 +79,13 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
+        // 游戏只复制预制体 (GameObject 树)
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Clone(original);
-        }
-
-        private static Object Clone(Object original)
-        {
-            if (IsNull(original))
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
             GameObject srcGo = original as GameObject;
-            if (srcGo == null && original is Component)
+            if (IsNull(srcGo))
             {
-                srcGo = ((Component)original).gameObject;
-            }
-            if (srcGo == null)
-            {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.mDestroyQueued = false;
-                return copy;
+                throw new ArgumentException("The GameObject you want to instantiate is null.");
             }
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -113,13 +98,8 @@ namespace UnityEngine
                 }
             }
             root.name = srcGo.name + "(Clone)";
-            if (srcGo.transform.parent != null)
-            {
-                root.transform.position = srcGo.transform.position;
-                root.transform.rotation = srcGo.transform.rotation;
-            }
             root.AwakeTree();
-            return original is GameObject ? root : map[original];
+            return (T)(Object)root;
         }
 
         private static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
@@ -149,7 +129,8 @@ namespace UnityEngine
             return go;
         }
 
-        // 复制组件字段: 引擎组件复制全部字段 (标记 NonSerialized 的除外), 游戏脚本只复制 public 字段 (同 Unity 的序列化)
+        // 复制组件字段: 引擎组件复制全部字段 (标记 NonSerialized 的除外), 游戏脚本只复制 public 字段 (同 Unity 的序列化);
+        // 指向树内物体的引用换成复制出的物体
         private static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -161,78 +142,15 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    object value;
-                    if (CopyValue(f.GetValue(src), f.FieldType, engine, map, out value))
+                    object value = f.GetValue(src);
+                    Object copy;
+                    if (value is Object && map.TryGetValue((Object)value, out copy))
                     {
-                        f.SetValue(dst, value);
+                        value = copy;
                     }
+                    f.SetValue(dst, value);
                 }
             }
-        }
-
-        private static bool CopyValue(object v, Type type, bool engine, Dictionary<Object, Object> map, out object result)
-        {
-            result = v;
-            if (v == null || v is string || type.IsValueType || v.GetType().IsValueType)
-            {
-                return true;
-            }
-            if (v is Object)
-            {
-                Object copy;
-                if (map.TryGetValue((Object)v, out copy))
-                {
-                    result = copy;
-                }
-                return true;
-            }
-            if (v is Array)
-            {
-                Array src = (Array)v;
-                Type elem = v.GetType().GetElementType();
-                Array dst = Array.CreateInstance(elem, src.Length);
-                for (int i = 0; i < src.Length; i++)
-                {
-                    object e;
-                    if (CopyValue(src.GetValue(i), elem, engine, map, out e))
-                    {
-                        dst.SetValue(e, i);
-                    }
-                }
-                result = dst;
-                return true;
-            }
-            Type vt = v.GetType();
-            if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList src = (IList)v;
-                IList dst = (IList)Activator.CreateInstance(vt);
-                Type elem = vt.GetGenericArguments()[0];
-                foreach (object item in src)
-                {
-                    object e;
-                    CopyValue(item, elem, engine, map, out e);
-                    dst.Add(e);
-                }
-                result = dst;
-                return true;
-            }
-            if (vt.IsDefined(typeof(SerializableAttribute), false))
-            {
-                object dst;
-                try
-                {
-                    dst = Activator.CreateInstance(vt, true);
-                }
-                catch (MissingMethodException)
-                {
-                    dst = RuntimeHelpers.GetUninitializedObject(vt);
-                }
-                CopyFields(v, dst, map);
-                result = dst;
-                return true;
-            }
-            return engine;
         }
         #endregion
     }

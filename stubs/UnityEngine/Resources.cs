@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -46,14 +45,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    try
-                    {
-                        asset = (Object)Activator.CreateInstance(type, true);
-                    }
-                    catch (MissingMethodException)
-                    {
-                        asset = (Object)RuntimeHelpers.GetUninitializedObject(type);
-                    }
+                    asset = (Object)Activator.CreateInstance(type, true);
                     asset.name = fileName;
                 }
                 sCache[key] = asset;
@@ -265,10 +257,6 @@ namespace UnityEngine
             if (type == typeof(Color))
             {
                 return new Color(v[0], v[1], v[2], parts.Length > 3 ? v[3] : 1f);
-            }
-            if (type == typeof(Quaternion))
-            {
-                return new Quaternion(v[0], v[1], v[2], v[3]);
             }
             throw new NotSupportedException("value of type " + type.Name);
         }
