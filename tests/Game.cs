@@ -12,7 +12,6 @@ using Play.Road;
 using Play.Scene;
 using Play.Scene.Impl.Battle;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -63,28 +62,10 @@ public static class G
 
     public static string Text(string path) { return Obj(path).GetComponent<Text>().text; }
 
-    // 点击后跑 0.2 秒（同播放器）
-    public static void Click(string path, int n = 1)
-    {
-        ExecuteEvents.Click(Obj(path, n));
-        Run(0.2f);
-    }
+    // 同播放器的 click / drag
+    public static void Click(string path, int n = 1) { UnityPlayer.Program.Click(Obj(path, n)); }
 
-    // 屏幕中心按下，10 帧移动 dx,dy 像素，松开
-    public static void Drag(float dx, float dy = 0f)
-    {
-        Vector3 center = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-        Input.SetMousePosition(center);
-        Input.SetMouseButton(true);
-        Frame();
-        for (int i = 1; i <= 10; i++)
-        {
-            Input.SetMousePosition(center + new Vector3(dx, dy, 0) * (i / 10f));
-            Frame();
-        }
-        Input.SetMouseButton(false);
-        Frame();
-    }
+    public static void Drag(float dx, float dy = 0f) { UnityPlayer.Program.Drag(new Vector3(dx, dy, 0)); }
 
     // 运行期间标准输出上的日志（分析上报、OpenURL、Debug.Log）
     public static string Log(Action action)

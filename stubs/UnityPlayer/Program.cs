@@ -51,8 +51,7 @@ namespace UnityPlayer
                     int index = (int)Number(words, 2, 1) - 1;
                     if (index < found.Count)
                     {
-                        ExecuteEvents.Click(found[index]);
-                        PlayerLoop.Run(CLICK_SECONDS);
+                        Click(found[index]);
                     }
                     else
                     {
@@ -60,18 +59,7 @@ namespace UnityPlayer
                     }
                     break;
                 case "drag":
-                    Vector3 center = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-                    Vector3 move = new Vector3(Number(words, 1, 0), Number(words, 2, 0), 0);
-                    Input.SetMousePosition(center);
-                    Input.SetMouseButton(true);
-                    PlayerLoop.RunFrame();
-                    for (int i = 1; i <= 10; i++)
-                    {
-                        Input.SetMousePosition(center + move * (i / 10.0f));
-                        PlayerLoop.RunFrame();
-                    }
-                    Input.SetMouseButton(false);
-                    PlayerLoop.RunFrame();
+                    Drag(new Vector3(Number(words, 1, 0), Number(words, 2, 0), 0));
                     break;
                 case "key":
                     KeyCode key = Enum.Parse<KeyCode>(words[1], true);
@@ -94,6 +82,29 @@ namespace UnityPlayer
                     Console.WriteLine("unknown command: " + words[0]);
                     break;
             }
+        }
+
+        // 点击，然后运行 CLICK_SECONDS
+        public static void Click(GameObject go)
+        {
+            ExecuteEvents.Click(go);
+            PlayerLoop.Run(CLICK_SECONDS);
+        }
+
+        // 屏幕中心按下，10 帧内移动 move 像素，松开
+        public static void Drag(Vector3 move)
+        {
+            Vector3 center = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+            Input.SetMousePosition(center);
+            Input.SetMouseButton(true);
+            PlayerLoop.RunFrame();
+            for (int i = 1; i <= 10; i++)
+            {
+                Input.SetMousePosition(center + move * (i / 10.0f));
+                PlayerLoop.RunFrame();
+            }
+            Input.SetMouseButton(false);
+            PlayerLoop.RunFrame();
         }
 
         private static float Number(string[] words, int index, float value)
