@@ -61,11 +61,13 @@ public class FrameworkTests
         G.Home();
         Panel kept = new Panel(false), gone = new Panel();
         UIManager.Instance.AddUI(kept, UILayer.Top);
-        UIManager.Instance.AddUI(gone, UILayer.Dialog);
+        UIManager.Instance.AddUI(gone, UILayer.Top);
+        Assert.False(kept.IsShowOnTop);
 
         UIManager.Instance.Clear();
         G.Frame();
 
+        Assert.True(kept.IsShowOnTop);
         Assert.Null(gone.ResGameObject);
         Assert.False(G.Shown("MainPanel(Clone)"));
         Assert.True(kept.ResGameObject.activeInHierarchy);

@@ -125,6 +125,8 @@ public class RoadTests
         Near(new Vector3(5f, 0f, 0f), item.RoadTransform.position);
         Near(new Vector3(5f, 0f, 2f), item.EndTransform.position);
         item.Dispose();
+        G.Frame();
+        Assert.True(mesh == null, "the road's mesh is destroyed with it");
     }
 
     [Fact]

@@ -191,7 +191,14 @@ namespace Play
 		 */
 		public static void SetBallHas(int ballId, bool has)
 		{
-			mBallState |= 0x01 << (ballId - 1);
+			if (has)
+			{
+				mBallState |= 0x01 << (ballId - 1);
+			}
+			else
+			{
+				mBallState &= ~(0x01 << (ballId - 1));
+			}
 			PlayerPrefs.SetInt(KEY_BALL_STATE, mBallState);
 		}
 		#endregion

@@ -6,13 +6,13 @@ namespace Share
     {
         public static void ShareText(string title, string msg)
         {
-            var javaClass = new AndroidJavaClass("com.library.nativeshare.Utils");
+            using var javaClass = new AndroidJavaClass("com.library.nativeshare.Utils");
             javaClass.CallStatic("shareText", title, msg);
         }
 
         public static void ShareImage(string title, string imagePath)
         {
-            var javaClass = new AndroidJavaClass("com.library.nativeshare.Utils");
+            using var javaClass = new AndroidJavaClass("com.library.nativeshare.Utils");
             javaClass.CallStatic("shareImage", title, imagePath);
         }
     }

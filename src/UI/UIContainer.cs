@@ -137,8 +137,8 @@ namespace UI
                 return;
             }
 
-            mIsShow = false;
             IsShowOnTop = false;
+            mIsShow = false;
             UI.ResGameObject.transform.SetParent(null, false);
             if (isDispose)
             {

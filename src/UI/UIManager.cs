@@ -160,6 +160,14 @@ namespace UI
                     }
                 }
             }
+
+            UIContainer top = Peek();
+            if (top != null)
+            {
+                top.IsShowOnTop = true;
+            }
+
+            ResetLayer();
         }
 
         public bool IsPointerOverGameObject()

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         private readonly string mClassName;
 
@@ -13,5 +13,8 @@ namespace UnityEngine
         {
             Console.Out.WriteLine("AndroidJavaClass " + mClassName + "." + methodName + "(" + string.Join(", ", args) + ")");
         }
+
+        // 没有 Java 端的引用可放
+        public void Dispose() { }
     }
 }

@@ -7,5 +7,10 @@ namespace Common.UI
     /// </summary>
     public class RaycastGraphic : Graphic
     {
+        // 不生成网格，所以什么都不画
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
+        }
     }
 }

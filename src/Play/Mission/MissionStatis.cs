@@ -90,6 +90,8 @@ namespace Play.Mission
             mProp.Clear();
             mScore = 0;
             mReviveTimes = 0;
+            mCoin = 0;
+            mDiamond = 0;
         }
 	}
 }

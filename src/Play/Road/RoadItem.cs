@@ -180,6 +180,7 @@ namespace Play.Road
 
         public void Dispose()
         {
+            Object.Destroy(this.RoadMeshFilter.mesh);
             Object.Destroy(this.RoadGameObject);
 
             this.RoadGameObject = null;

@@ -34,7 +34,7 @@ namespace Play.Road
 
         public static RoadItemContainer BuildRandom(float stepSize, RoadTransform start)
         {
-            int index = (int)(CONFIGS.Count * UnityEngine.Random.value);
+            int index = UnityEngine.Random.Range(0, CONFIGS.Count);
             RoadItemConfig config = CONFIGS[index];
 
             RoadItemContainer roadItem = config.Build(stepSize, start);

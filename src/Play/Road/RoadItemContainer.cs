@@ -102,7 +102,7 @@ namespace Play.Road
 
         private string GetRoadItemName()
         {
-            return string.Format("road_{0}_{1}", Id, mItemId);
+            return string.Format("road_{0}_{1}", Id, mItemId++);
         }
 
         public virtual void Dispose()

@@ -157,7 +157,7 @@ namespace Play.Road
                 {
                     RoadItemContainer curItem = this.mItems[i];
                     total += curItem.RoadTransforms.Count;
-                    if (total >= index)
+                    if (total > index)
                     {
                         break;
                     }

@@ -6,6 +6,19 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
+
+        // 这里什么都不绘制，也不生成网格
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+        }
+    }
+
+    // 界面网格的顶点 (这里不绘制，没有顶点)
+    public class VertexHelper
+    {
+        public void Clear()
+        {
+        }
     }
 
     public class Text : Graphic

@@ -163,7 +163,7 @@ namespace Play.Scene.Impl.Ball
                 }
             }
 
-            mSelected.SetActive(false);
+            mSelected.SetActive(LocalStore.BallId == Info.BallId);
         }
 
         public void Dispose()
