@@ -38,7 +38,7 @@ public class BattleTests
     {
         BattleModel model = new BattleModel();
         List<string> events = new List<string>();
-        model.AddEventListener(BattleModelEvent.OnMaginUpdate, e => events.Add(e.Type));
+        model.AddEventListener(BattleModelEvent.OnMagnetUpdate, e => events.Add(e.Type));
         model.AddEventListener(BattleModelEvent.OnShieldUpdate, e => events.Add(e.Type));
 
         model.MagnetTime = 0.1f;
@@ -47,7 +47,7 @@ public class BattleTests
         model.MagnetTime -= 0.2f;
         model.ShieldTimes -= 1;
         Assert.False(model.HasMagnet() || model.HasShield());
-        Assert.Equal(new[] { "MaginUpdate", "ShieldUpdate", "MaginUpdate", "ShieldUpdate" }, events);
+        Assert.Equal(new[] { "MagnetUpdate", "ShieldUpdate", "MagnetUpdate", "ShieldUpdate" }, events);
 
         model.AddPropStatis(RoadProp.TYPE_MAGNET);
         model.AddPropStatis(RoadProp.TYPE_MAGNET);

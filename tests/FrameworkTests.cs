@@ -315,7 +315,7 @@ public class FrameworkTests
         audio.SetSoundEnable(true);
         AudioSource sound = audio.PlaySound(AudioSound.ObstructExplosion, true);
         audio.SetBackgroundMusicEnable(false);
-        audio.PlayBackgoundMusic("audio/mus_play");
+        audio.PlayBackgroundMusic("audio/mus_play");
         Assert.False(music.isPlaying);
 
         audio.SetBackgroundMusicEnable(true);

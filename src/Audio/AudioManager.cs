@@ -42,7 +42,7 @@ namespace Audio
         /// <summary>
         /// 播放背景音乐（关闭时只记下，打开时再播放）
         /// </summary>
-        public void PlayBackgoundMusic(string path)
+        public void PlayBackgroundMusic(string path)
         {
             mMusicPath = path;
             mMusicSource.clip = Resources.Load<AudioClip>(path);

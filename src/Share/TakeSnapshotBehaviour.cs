@@ -23,7 +23,7 @@ namespace Share
         /// <summary>
         /// 在本帧结束时截屏，保存后回调（文件路径，截屏图）
         /// </summary>
-        public void TakeAndSaveSanpshot(Action<string, Texture2D> callback)
+        public void TakeAndSaveSnapshot(Action<string, Texture2D> callback)
         {
             StartCoroutine(TakeAndSave(callback));
         }

@@ -9,7 +9,7 @@ namespace Test
         {
             if (Input.GetKeyUp(KeyCode.A))
             {
-                Share.TakeSnapshotBehaviour.Get(Camera.main.gameObject).TakeAndSaveSanpshot((path, texture) =>
+                Share.TakeSnapshotBehaviour.Get(Camera.main.gameObject).TakeAndSaveSnapshot((path, texture) =>
                 {
                     Debug.Log("path:" + path);
                 });

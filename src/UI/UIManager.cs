@@ -11,7 +11,7 @@ namespace UI
         private static UIManager mInstance;
 
         private int[] mLayers;
-        private Dictionary<UIBase, UIContainer> mUIMaping = new Dictionary<UIBase, UIContainer>();
+        private Dictionary<UIBase, UIContainer> mUIMapping = new Dictionary<UIBase, UIContainer>();
         private Dictionary<int, List<UIContainer>> mLayerMapping = new Dictionary<int, List<UIContainer>>();
 
         private UIManager()
@@ -34,7 +34,7 @@ namespace UI
         /// </summary>
         public void AddUI(UIBase ui, int uiLayer)
         {
-            if (mUIMaping.ContainsKey(ui))
+            if (mUIMapping.ContainsKey(ui))
             {
                 return;
             }
@@ -47,7 +47,7 @@ namespace UI
             }
 
             UIContainer newuiContainer = new UIContainer(ui, uiLayer);
-            mUIMaping.Add(ui, newuiContainer);
+            mUIMapping.Add(ui, newuiContainer);
             Push(uiLayer, newuiContainer);
             newuiContainer.Show(OnShowCompleted);
 
@@ -94,12 +94,12 @@ namespace UI
         public void RemoveUI(UIBase ui, bool autoDispose = true)
         {
             UIContainer uiContainer;
-            if (mUIMaping.TryGetValue(ui, out uiContainer))
+            if (mUIMapping.TryGetValue(ui, out uiContainer))
             {
                 bool isTop = Peek() == uiContainer;
                 List<UIContainer> list = mLayerMapping[uiContainer.UILayer];
                 list.Remove(uiContainer);
-                mUIMaping.Remove(ui);
+                mUIMapping.Remove(ui);
                 uiContainer.Close(autoDispose);
 
                 if (isTop)
@@ -154,7 +154,7 @@ namespace UI
                     UIContainer container = kv.Value[i];
                     if (container.UI.IsClearable)
                     {
-                        mUIMaping.Remove(container.UI);
+                        mUIMapping.Remove(container.UI);
                         kv.Value.RemoveAt(i);
                         container.Close(true);
                     }

@@ -7,7 +7,7 @@ namespace Play.Road
     {
         private static int StepInnerCount = 1;
 
-        private static List<Vector3> mTmpVertexts = new List<Vector3>(50);
+        private static List<Vector3> mTmpVertices = new List<Vector3>(50);
         private static List<Vector2> mTmpUVs = new List<Vector2>(50);
         private static List<int> mTmpTriangles = new List<int>(100);
 
@@ -116,15 +116,15 @@ namespace Play.Road
             this.RoadTransforms = new List<RoadTransform>(vectorLength);
             this.BuildRoad(this.RoadTransforms, localRotation);
 
-            mTmpVertexts.Clear();
+            mTmpVertices.Clear();
             mTmpUVs.Clear();
             mTmpTriangles.Clear();
             for (int i = 0; i < this.RoadTransforms.Count; ++i)
             {
                 RoadTransform transform = this.RoadTransforms[i];
-                mTmpVertexts.Add(transform.position + transform.rotation * Vector3.left);
-                mTmpVertexts.Add(transform.position);
-                mTmpVertexts.Add(transform.position + transform.rotation * Vector3.right);
+                mTmpVertices.Add(transform.position + transform.rotation * Vector3.left);
+                mTmpVertices.Add(transform.position);
+                mTmpVertices.Add(transform.position + transform.rotation * Vector3.right);
 
                 float v = (float)i / StepInnerCount;
                 mTmpUVs.Add(new Vector2(0f, v));
@@ -152,7 +152,7 @@ namespace Play.Road
                 }
             }
 
-            mesh.SetVertices(mTmpVertexts);
+            mesh.SetVertices(mTmpVertices);
             mesh.SetUVs(0, mTmpUVs);
             mesh.SetTriangles(mTmpTriangles, 0, true);
 

@@ -26,7 +26,7 @@ namespace Play.Road
     {
         private const float STEP_SIZE = 1f;
         private const int PRE_CACHE_ITEM_COUNT = 2;
-        private const int POST_CATCH_ITEM_COUNT = 10;
+        private const int POST_CACHE_ITEM_COUNT = 10;
 
         private Material mRoadMaterial;
 
@@ -79,7 +79,7 @@ namespace Play.Road
             item2.Build(new RoadTransform(Vector3.zero, Quaternion.identity));
             this.AddRoadItem(item2, false);
 
-            for (int i = 1; i < POST_CATCH_ITEM_COUNT; ++i)
+            for (int i = 1; i < POST_CACHE_ITEM_COUNT; ++i)
             {
                 this.CreateRandomItem();
             }
@@ -114,7 +114,7 @@ namespace Play.Road
 
         public void Move(float moveDistance)
         {
-            this.MoveLocationInternal(this.mLocation, moveDistance, PRE_CACHE_ITEM_COUNT, POST_CATCH_ITEM_COUNT);
+            this.MoveLocationInternal(this.mLocation, moveDistance, PRE_CACHE_ITEM_COUNT, POST_CACHE_ITEM_COUNT);
         }
 
         private void MoveLocationInternal(RoadLocation location, float moveDistance, int preCacheCount, int postCacheCount)

@@ -11,11 +11,11 @@ namespace Play.Road
 
         static RoadPropBuilder()
         {
-            InitObstractData();
+            InitObstructData();
             InitCoinData();
         }
 
-        private static void InitObstractData()
+        private static void InitObstructData()
         {
             OBSTRUCT_DATA = new List<float[]>(10);
             OBSTRUCT_DATA.Add(new float[1]);

@@ -34,7 +34,7 @@ namespace Play.Scene
         {
             if (!string.IsNullOrEmpty(Info.BackgroundMusic))
             {
-                AudioManager.Instance.PlayBackgoundMusic(Info.BackgroundMusic);
+                AudioManager.Instance.PlayBackgroundMusic(Info.BackgroundMusic);
             }
 
             for (int i = 0; i < mSceneControllers.Count; ++i)

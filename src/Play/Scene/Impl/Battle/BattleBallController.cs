@@ -21,7 +21,7 @@ namespace Play.Scene.Impl.Battle
         private Vector3 mMousePosition;
 
         // 锁
-        private const string LOCK_EXPLORESION_KEY = "explorsion";
+        private const string LOCK_EXPLOSION_KEY = "explosion";
 
         public BattleBallController(BattleScene scene, BattleModel model, EventDispatcher eventDispatcher) :
             base(scene, model, eventDispatcher)
@@ -51,11 +51,11 @@ namespace Play.Scene.Impl.Battle
             AudioSound.PlayBallExplosion(item.ResGameObject);
 
             ball.ResGameObject.SetActive(false);
-            scene.Lock(LOCK_EXPLORESION_KEY);
+            scene.Lock(LOCK_EXPLOSION_KEY);
 
             CoroutineManager.Instance.SetTimeOut(1f, () =>
             {
-                scene.UnLock(LOCK_EXPLORESION_KEY);
+                scene.UnLock(LOCK_EXPLOSION_KEY);
                 eventDispatcher.Dispatch(BattleEvent.OnFinish, null);
             });
         }

@@ -91,7 +91,7 @@ namespace Play.Scene.Impl.Battle
         {
             TalkingDataFacade.ReportClickShare();
 
-            Share.TakeSnapshotBehaviour.Get(Camera.main.gameObject).TakeAndSaveSanpshot((string path, Texture2D texture) => {
+            Share.TakeSnapshotBehaviour.Get(Camera.main.gameObject).TakeAndSaveSnapshot((string path, Texture2D texture) => {
                 Share.NativeShare.ShareImage("Share", path);
             });
         }

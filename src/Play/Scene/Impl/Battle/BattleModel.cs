@@ -113,7 +113,7 @@ namespace Play.Scene.Impl.Battle
             set
             {
                 mMagnetTime = value;
-                Dispatch(BattleModelEvent.OnMaginUpdate, null);
+                Dispatch(BattleModelEvent.OnMagnetUpdate, null);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Play.Scene.Impl.Battle
     {
         public const string OnLevelUpdate = "LevelUpdate";
         public const string OnCoinUpdate = "CoinUpdate";
-        public const string OnMaginUpdate = "MaginUpdate";
+        public const string OnMagnetUpdate = "MagnetUpdate";
         public const string OnShieldUpdate = "ShieldUpdate";
     }
 }

@@ -12,7 +12,7 @@ namespace Play.Scene.Impl.Battle
         private Text mTxtScore;
         private Text mTxtCoin;
 
-        private Transform mMagnetCointainer;
+        private Transform mMagnetContainer;
         private Image[] mMagnetProgressImage;
 
         private Transform mShieldContainer;
@@ -43,11 +43,11 @@ namespace Play.Scene.Impl.Battle
             mTxtScore = root.Find("ScoreContainer/TxtScore").GetComponent<Text>();
             mTxtCoin = root.Find("CoinContainer/TxtCoin").GetComponent<Text>();
 
-            mMagnetCointainer = root.Find("PropContainer/Prop_Magnet");
+            mMagnetContainer = root.Find("PropContainer/Prop_Magnet");
             mMagnetProgressImage = new Image[10];
             for (int i = 0; i < mMagnetProgressImage.Length; i++)
             {
-                mMagnetProgressImage[i] = mMagnetCointainer.Find("Progress/" + (i + 1)).GetComponent<Image>();
+                mMagnetProgressImage[i] = mMagnetContainer.Find("Progress/" + (i + 1)).GetComponent<Image>();
             }
 
             mShieldContainer = root.Find("PropContainer/Prop_Shield");
@@ -100,10 +100,10 @@ namespace Play.Scene.Impl.Battle
             }
 
             mEnableMagnet = enable;
-            mMagnetCointainer.gameObject.SetActive(mEnableMagnet);
+            mMagnetContainer.gameObject.SetActive(mEnableMagnet);
         }
 
-        public void SetMagnetPerent(float percent)
+        public void SetMagnetPercent(float percent)
         {
             if (!mEnableMagnet)
             {

@@ -17,7 +17,7 @@ namespace Play.Scene.Impl.Battle
         private int mNextObstructIndex;
         private int mNextFunctionIndex;
         private int mNextDiamondIndex;
-        private float[] mCoinHorizonals;
+        private float[] mCoinHorizontals;
 
         private int mPreShieldIndex;
 
@@ -66,7 +66,7 @@ namespace Play.Scene.Impl.Battle
 
             // 创建第一个障碍物的下标
             mNextObstructIndex = Random.Range(4, 7);
-            mCoinHorizonals = RoadPropBuilder.GetRandomCoin();
+            mCoinHorizontals = RoadPropBuilder.GetRandomCoin();
 
             // 初始化道路
             RoadManager roadManager = new RoadManager();
@@ -92,25 +92,25 @@ namespace Play.Scene.Impl.Battle
                 mPropIndex++;
                 RoadTransform roadTransform = container.RoadTransforms[i];
 
-                float[] horizonals;
+                float[] horizontals;
                 int propType;
 
                 if (mPropIndex == mNextObstructIndex)
                 {
                     // 障碍物
-                    horizonals = RoadPropBuilder.GetRandomObstruct();
+                    horizontals = RoadPropBuilder.GetRandomObstruct();
                     propType = 1;
                     mNextObstructIndex = mPropIndex + Random.Range(4, 7);
-                    mCoinHorizonals = RoadPropBuilder.GetRandomCoin();
+                    mCoinHorizontals = RoadPropBuilder.GetRandomCoin();
                 }
                 else
                 {
-                    horizonals = mCoinHorizonals;
+                    horizontals = mCoinHorizontals;
                     propType = 2;
                 }
 
-                if (horizonals != null)
-                    CreateProps(propType, horizonals, roadTransform, ref TMP_ROADPROPS);
+                if (horizontals != null)
+                    CreateProps(propType, horizontals, roadTransform, ref TMP_ROADPROPS);
 
                 if (mPropIndex == mNextFunctionIndex)
                 {
@@ -128,18 +128,18 @@ namespace Play.Scene.Impl.Battle
 
                 if (mRequestProp.Count > 0)
                 {
-                    if (horizonals == null || horizonals.Length == 1)
+                    if (horizontals == null || horizontals.Length == 1)
                     {
                         int prop = mRequestProp[0];
                         mRequestProp.RemoveAt(0);
 
-                        if (horizonals == null)
+                        if (horizontals == null)
                         {
                             CreateProp(prop, 0.5f, roadTransform, ref TMP_ROADPROPS);
                         }
                         else
                         {
-                            CreateProp(prop, (horizonals[0] + 0.5f) % 1f, roadTransform, ref TMP_ROADPROPS);
+                            CreateProp(prop, (horizontals[0] + 0.5f) % 1f, roadTransform, ref TMP_ROADPROPS);
                         }
                     }
                 }
@@ -150,20 +150,20 @@ namespace Play.Scene.Impl.Battle
             TMP_ROADPROPS.Clear();
         }
 
-        private void CreateProps(int propType, float[] horizonals, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
+        private void CreateProps(int propType, float[] horizontals, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
         {
-            for (int i = 0, length = horizonals.Length; i < length; i++)
+            for (int i = 0, length = horizontals.Length; i < length; i++)
             {
-                CreateProp(propType, horizonals[i], roadTransform, ref list);
+                CreateProp(propType, horizontals[i], roadTransform, ref list);
             }
         }
 
-        private void CreateProp(int propType, float horizonal, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
+        private void CreateProp(int propType, float horizontal, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
         {
-            float handleHorizonal = horizonal * 0.8f * 2 - 0.8f;
+            float handleHorizontal = horizontal * 0.8f * 2 - 0.8f;
             RoadProp prop = RoadProp.Create(propType);
             Transform transform = prop.ResTransform;
-            transform.position = roadTransform.position + roadTransform.rotation * (Vector3.right * handleHorizonal);
+            transform.position = roadTransform.position + roadTransform.rotation * (Vector3.right * handleHorizontal);
             transform.rotation = roadTransform.rotation;
 
             list.Add(prop);

@@ -147,12 +147,12 @@ namespace Play.Scene.Impl.Battle
         private void OnRevive(IEvent evt)
         {
             RoadLocation location = scene.roadManager.Location;
-            CheckCleanRrop(location.itemIndex);
-            CheckCleanRrop(location.itemIndex + 1);
-            CheckCleanRrop(location.itemIndex + 2);
+            CheckCleanProp(location.itemIndex);
+            CheckCleanProp(location.itemIndex + 1);
+            CheckCleanProp(location.itemIndex + 2);
         }
 
-        private void CheckCleanRrop(int itemIndex)
+        private void CheckCleanProp(int itemIndex)
         {
             Vector3 ballPos = scene.ball.ResTransform.position;
             RoadItemContainer container = scene.roadManager.Items[itemIndex];

@@ -106,7 +106,7 @@ namespace Play.Scene.Impl.Battle
 
             // 磁铁
             mPanel.SetMagnetEnable(model.HasMagnet());
-            mPanel.SetMagnetPerent(model.MagnetTime / model.TotalMagnetTime);
+            mPanel.SetMagnetPercent(model.MagnetTime / model.TotalMagnetTime);
 
             // 护盾
             mPanel.SetShieldEnable(model.HasShield());
