@@ -33,7 +33,7 @@ namespace Play.Scene.Impl.Battle
         {
             base.OnJoinScene();
 
-            eventDispatcher.AddEventListener("hitObstruct", OnHitObstruct);
+            eventDispatcher.AddEventListener(BattleEvent.OnHitObstruct, OnHitObstruct);
             CoroutineManager.Instance.SetTimeOut(0.01f, StartMoveCamera);
         }
 
@@ -60,7 +60,7 @@ namespace Play.Scene.Impl.Battle
         // 相机介绍动画
         private void OnCameraMoveCompleted()
         {
-            eventDispatcher.Dispatch("prestart");
+            eventDispatcher.Dispatch(BattleEvent.OnPreStart);
         }
         #endregion
 
@@ -145,7 +145,7 @@ namespace Play.Scene.Impl.Battle
         public override void OnLeaveScene()
         {
             base.OnLeaveScene();
-            eventDispatcher.RemoveEventListener("hitObstruct", OnHitObstruct);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnHitObstruct, OnHitObstruct);
         }
         #endregion
         #endregion

@@ -29,9 +29,9 @@ namespace Play.Scene.Impl.Battle
         public virtual void OnJoinScene()
         {
             isStart = false;
-            eventDispatcher.AddEventListener("prestart", OnPreStart);
-            eventDispatcher.AddEventListener("start", OnStart);
-            eventDispatcher.AddEventListener("finish", OnFinish);
+            eventDispatcher.AddEventListener(BattleEvent.OnPreStart, OnPreStart);
+            eventDispatcher.AddEventListener(BattleEvent.OnStart, OnStart);
+            eventDispatcher.AddEventListener(BattleEvent.OnFinish, OnFinish);
         }
 
         private void OnPreStart(IEvent evt)
@@ -81,9 +81,9 @@ namespace Play.Scene.Impl.Battle
         // 离开该场景，此时一般是，调用ISceneManager.changeScene后，会离开上一场景
         public virtual void OnLeaveScene()
         {
-            eventDispatcher.RemoveEventListener("prestart", OnPreStart);
-            eventDispatcher.RemoveEventListener("start", OnStart);
-            eventDispatcher.RemoveEventListener("finish", OnFinish);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnPreStart, OnPreStart);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnStart, OnStart);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnFinish, OnFinish);
         }
         #endregion
 

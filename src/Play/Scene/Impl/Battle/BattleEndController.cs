@@ -42,7 +42,7 @@ namespace Play.Scene.Impl.Battle
             DisposeLosePanel();
 
             model.ReviveTimes++;
-            eventDispatcher.Dispatch("revive");
+            eventDispatcher.Dispatch(BattleEvent.OnRevive);
         }
 
         // 退出游戏
@@ -51,7 +51,7 @@ namespace Play.Scene.Impl.Battle
             // 释放对话框
             DisposeLosePanel();
 
-            eventDispatcher.Dispatch("hitUI");
+            eventDispatcher.Dispatch(BattleEvent.OnHideUI);
 
             // 上报游戏数据分析
             TalkingDataFacade.ReportFinishGame(model.Score, model.Coin, model.Diamond, model.ReviveTimes);
@@ -86,8 +86,8 @@ namespace Play.Scene.Impl.Battle
             DisposeEndPanel();
 
             Audio.AudioManager.Instance.ResetBackgroundMusic();
-            eventDispatcher.Dispatch("showUI");
-            eventDispatcher.Dispatch("prestart");
+            eventDispatcher.Dispatch(BattleEvent.OnShowUI);
+            eventDispatcher.Dispatch(BattleEvent.OnPreStart);
         }
 
         // 关闭对话框

@@ -27,7 +27,7 @@ namespace Play.Scene.Impl.Battle
         public override void OnJoinScene()
         {
             base.OnJoinScene();
-            model.AddEventListener("LevelUpdate", OnLevelUpdate);
+            model.AddEventListener(BattleModelEvent.OnLevelUpdate, OnLevelUpdate);
         }
         
         // 更新场景颜色
@@ -80,7 +80,7 @@ namespace Play.Scene.Impl.Battle
         // 离开该场景，此时一般是，调用ISceneManager.changeScene后，会离开上一场景
         public override void OnLeaveScene()
         {
-            model.RemoveEventListener("LevelUpdate", OnLevelUpdate);
+            model.RemoveEventListener(BattleModelEvent.OnLevelUpdate, OnLevelUpdate);
             base.OnLeaveScene();
         }
         #endregion

@@ -22,7 +22,7 @@ namespace Play.Scene.Impl.Battle
         public const string OnHitObstruct = "hitObstruct";
         public const string OnFinish = "finish";
         public const string OnRevive = "revive";
-        public const string OnHideUI = "hitUI";
+        public const string OnHideUI = "hideUI";
         public const string OnShowUI = "showUI";
     }
 }

@@ -71,8 +71,8 @@ namespace Play.Scene.Impl.Battle
             // 初始化道路
             RoadManager roadManager = new RoadManager();
             roadManager.roadMaterial = GameConst.ROAD_MATERIAL;
-            roadManager.AddEventListener("add_road_item", OnAddRoadItem);
-            roadManager.AddEventListener("remove_road_item", OnRemoveRoadItem);
+            roadManager.AddEventListener(RoadEvent.OnAddRoadItem, OnAddRoadItem);
+            roadManager.AddEventListener(RoadEvent.OnRemoveRoadItem, OnRemoveRoadItem);
             roadManager.Start();
 
             // 设定场景
@@ -261,8 +261,8 @@ namespace Play.Scene.Impl.Battle
             if (scene.roadManager != null)
             {
                 RoadManager roadManager = scene.roadManager;
-                roadManager.RemoveEventListener("add_road_item", OnAddRoadItem);
-                roadManager.RemoveEventListener("remove_road_item", OnRemoveRoadItem);
+                roadManager.RemoveEventListener(RoadEvent.OnAddRoadItem, OnAddRoadItem);
+                roadManager.RemoveEventListener(RoadEvent.OnRemoveRoadItem, OnRemoveRoadItem);
                 roadManager.Dispose();
                 scene.roadManager = null;
             }

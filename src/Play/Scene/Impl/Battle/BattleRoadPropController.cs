@@ -22,9 +22,9 @@ namespace Play.Scene.Impl.Battle
             : base(scene, model, eventDispatcher)
         {
             // 添加道具显示/隐藏事件监听
-            eventDispatcher.AddEventListener("AddRoadProp", OnAddRoadProp);
-            eventDispatcher.AddEventListener("RemoveRoadProp", OnRemoveRoadProp);
-            eventDispatcher.AddEventListener("revive", OnRevive);
+            eventDispatcher.AddEventListener(BattleEvent.OnAddRoadProp, OnAddRoadProp);
+            eventDispatcher.AddEventListener(BattleEvent.OnRemoveRoadProp, OnRemoveRoadProp);
+            eventDispatcher.AddEventListener(BattleEvent.OnRevive, OnRevive);
         }
 
         #region 方法
@@ -219,9 +219,9 @@ namespace Play.Scene.Impl.Battle
 
         public override void Dispose()
         {
-            eventDispatcher.RemoveEventListener("AddRoadProp", OnAddRoadProp);
-            eventDispatcher.RemoveEventListener("RemoveRoadProp", OnRemoveRoadProp);
-            eventDispatcher.RemoveEventListener("revive", OnRevive);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnAddRoadProp, OnAddRoadProp);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnRemoveRoadProp, OnRemoveRoadProp);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnRevive, OnRevive);
             base.Dispose();
         }
         #endregion

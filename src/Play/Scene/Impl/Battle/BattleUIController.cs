@@ -31,10 +31,10 @@ namespace Play.Scene.Impl.Battle
             mPanel.Show();
 
             // 监听Coin更新
-            model.AddEventListener("CoinUpdate", OnCoinUpdate);
-            eventDispatcher.AddEventListener("revive", OnRevive);
-            eventDispatcher.AddEventListener("hitUI", OnHideUI);
-            eventDispatcher.AddEventListener("showUI", OnShowUI);
+            model.AddEventListener(BattleModelEvent.OnCoinUpdate, OnCoinUpdate);
+            eventDispatcher.AddEventListener(BattleEvent.OnRevive, OnRevive);
+            eventDispatcher.AddEventListener(BattleEvent.OnHideUI, OnHideUI);
+            eventDispatcher.AddEventListener(BattleEvent.OnShowUI, OnShowUI);
         }
 
         private void OnCoinUpdate(IEvent evt)
@@ -82,7 +82,7 @@ namespace Play.Scene.Impl.Battle
             mPanel.SetTipsEnable(false);
 
             scene.UnLock(LOCK_KEY);
-            eventDispatcher.Dispatch("start");
+            eventDispatcher.Dispatch(BattleEvent.OnStart);
         }
 
         // 更新金币显示
@@ -122,10 +122,10 @@ namespace Play.Scene.Impl.Battle
             mPanel.Close();
             mPanel = null;
 
-            model.RemoveEventListener("CoinUpdate", OnCoinUpdate);
-            eventDispatcher.RemoveEventListener("revive", OnRevive);
-            eventDispatcher.RemoveEventListener("hitUI", OnHideUI);
-            eventDispatcher.RemoveEventListener("showUI", OnShowUI);
+            model.RemoveEventListener(BattleModelEvent.OnCoinUpdate, OnCoinUpdate);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnRevive, OnRevive);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnHideUI, OnHideUI);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnShowUI, OnShowUI);
             base.OnLeaveScene();
         }
         #endregion

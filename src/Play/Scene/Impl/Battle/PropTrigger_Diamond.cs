@@ -27,7 +27,7 @@ namespace Play.Scene.Impl.Battle
             mTime = 0f;
             mDirection = mProp.ResTransform.position - scene.ball.ResTransform.position;
 
-            eventDispatcher.AddEventListener("hitObstruct", OnHitObstruct);
+            eventDispatcher.AddEventListener(BattleEvent.OnHitObstruct, OnHitObstruct);
         }
         
         private void OnHitObstruct(IEvent evt)
@@ -80,7 +80,7 @@ namespace Play.Scene.Impl.Battle
         {
             ReleaseRoadProp();
             
-            eventDispatcher.RemoveEventListener("hitObstruct", OnHitObstruct);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnHitObstruct, OnHitObstruct);
             base.Dispose();
         }
     }

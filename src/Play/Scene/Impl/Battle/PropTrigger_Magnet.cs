@@ -19,8 +19,8 @@ namespace Play.Scene.Impl.Battle
         public PropTrigger_Magnet(BattleScene scene, BattleModel model, EventDispatcher eventDispatcher)
             : base(scene, model, eventDispatcher)
         {
-            eventDispatcher.AddEventListener("hitObstruct", OnHitObstruct);
-            eventDispatcher.AddEventListener("revive", OnRevive);
+            eventDispatcher.AddEventListener(BattleEvent.OnHitObstruct, OnHitObstruct);
+            eventDispatcher.AddEventListener(BattleEvent.OnRevive, OnRevive);
         }
 
         private void OnHitObstruct(IEvent evt)
@@ -152,8 +152,8 @@ namespace Play.Scene.Impl.Battle
                 mItems = null;
             }
 
-            eventDispatcher.RemoveEventListener("hitObstruct", OnHitObstruct);
-            eventDispatcher.RemoveEventListener("revive", OnRevive);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnHitObstruct, OnHitObstruct);
+            eventDispatcher.RemoveEventListener(BattleEvent.OnRevive, OnRevive);
 
             base.Dispose();
         }

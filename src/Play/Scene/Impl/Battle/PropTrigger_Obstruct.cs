@@ -30,7 +30,7 @@ namespace Play.Scene.Impl.Battle
             bool hasShield = model.HasShield();
             if (!hasShield)
             {
-                eventDispatcher.Dispatch("hitObstruct", null);
+                eventDispatcher.Dispatch(BattleEvent.OnHitObstruct, null);
             }
             else
             {

@@ -13,7 +13,7 @@ namespace Play.Scene.Impl.Battle
         public PropTrigger_Shield(BattleScene scene, BattleModel model, EventDispatcher eventDispatcher)
             : base(scene, model, eventDispatcher)
         {
-            model.AddEventListener("ShieldUpdate", OnShieldUpdate);
+            model.AddEventListener(BattleModelEvent.OnShieldUpdate, OnShieldUpdate);
         }
 
         private void OnShieldUpdate(IEvent evt)
@@ -56,7 +56,7 @@ namespace Play.Scene.Impl.Battle
                 EffectItem.Release(mShieldEffect);
                 mShieldEffect = null;
             }
-            model.RemoveEventListener("ShieldUpdate", OnShieldUpdate);
+            model.RemoveEventListener(BattleModelEvent.OnShieldUpdate, OnShieldUpdate);
             base.Dispose();
         }
     }
