@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Play.Config;
+using Play.Road;
 using UnityEngine;
 
 namespace Play.Mission
@@ -83,20 +84,20 @@ namespace Play.Mission
             new MissionInfo(2, MissionEnum.SCORE, 8000, false, 0, 3, "在一次游戏中分数达到8000"),
             new MissionInfo(3, MissionEnum.SCORE, 20000, true, 2000, 0, "累计分数达到20000"),
             new MissionInfo(4, MissionEnum.SCORE, 30000, true, 0, 5, "累计分数达到30000"),
-            new MissionInfo(5, MissionEnum.PROP, 2, false, 1000, 0, "在一次游戏中获得2个双倍金币道具", 7),
-            new MissionInfo(6, MissionEnum.PROP, 3, false, 0, 3, "在一次游戏中获得3个双倍金币道具", 7),
-            new MissionInfo(7, MissionEnum.PROP, 5, true, 2000, 0, "累计获得5个双倍金币道具", 7),
-            new MissionInfo(8, MissionEnum.PROP, 8, true, 0, 5, "累计获得8个双倍金币道具", 7),
-            new MissionInfo(9, MissionEnum.PROP, 2, false, 1000, 0, "在一次游戏中获得2个障碍清理道具", 5),
-            new MissionInfo(10, MissionEnum.PROP, 3, false, 0, 3, "在一次游戏中获得3个障碍清理道具", 5),
-            new MissionInfo(11, MissionEnum.PROP, 5, true, 2000, 0, "累计获得5个障碍清理道具", 5),
-            new MissionInfo(12, MissionEnum.PROP, 8, true, 0, 5, "累计获得8个障碍清理道具", 5),
-            new MissionInfo(13, MissionEnum.PROP, 2, false, 1000, 0, "在一次游戏中获得2个磁铁道具", 4),
-            new MissionInfo(14, MissionEnum.PROP, 3, false, 0, 3, "在一次游戏中获得3个磁铁道具", 4),
-            new MissionInfo(15, MissionEnum.PROP, 5, true, 2000, 0, "累计获得5个磁铁道具", 4),
-            new MissionInfo(16, MissionEnum.PROP, 8, true, 0, 5, "累计获得8个磁铁道具", 4),
-            new MissionInfo(17, MissionEnum.PROP, 2, true, 1500, 0, "累计获得2个护盾道具", 6),
-            new MissionInfo(18, MissionEnum.PROP, 3, true, 0, 4, "累计获得3个护盾道具", 6),
+            new MissionInfo(5, MissionEnum.PROP, 2, false, 1000, 0, "在一次游戏中获得2个双倍金币道具", RoadProp.TYPE_2xMultiple),
+            new MissionInfo(6, MissionEnum.PROP, 3, false, 0, 3, "在一次游戏中获得3个双倍金币道具", RoadProp.TYPE_2xMultiple),
+            new MissionInfo(7, MissionEnum.PROP, 5, true, 2000, 0, "累计获得5个双倍金币道具", RoadProp.TYPE_2xMultiple),
+            new MissionInfo(8, MissionEnum.PROP, 8, true, 0, 5, "累计获得8个双倍金币道具", RoadProp.TYPE_2xMultiple),
+            new MissionInfo(9, MissionEnum.PROP, 2, false, 1000, 0, "在一次游戏中获得2个障碍清理道具", RoadProp.TYPE_CLEANER),
+            new MissionInfo(10, MissionEnum.PROP, 3, false, 0, 3, "在一次游戏中获得3个障碍清理道具", RoadProp.TYPE_CLEANER),
+            new MissionInfo(11, MissionEnum.PROP, 5, true, 2000, 0, "累计获得5个障碍清理道具", RoadProp.TYPE_CLEANER),
+            new MissionInfo(12, MissionEnum.PROP, 8, true, 0, 5, "累计获得8个障碍清理道具", RoadProp.TYPE_CLEANER),
+            new MissionInfo(13, MissionEnum.PROP, 2, false, 1000, 0, "在一次游戏中获得2个磁铁道具", RoadProp.TYPE_MAGNET),
+            new MissionInfo(14, MissionEnum.PROP, 3, false, 0, 3, "在一次游戏中获得3个磁铁道具", RoadProp.TYPE_MAGNET),
+            new MissionInfo(15, MissionEnum.PROP, 5, true, 2000, 0, "累计获得5个磁铁道具", RoadProp.TYPE_MAGNET),
+            new MissionInfo(16, MissionEnum.PROP, 8, true, 0, 5, "累计获得8个磁铁道具", RoadProp.TYPE_MAGNET),
+            new MissionInfo(17, MissionEnum.PROP, 2, true, 1500, 0, "累计获得2个护盾道具", RoadProp.TYPE_SHIELD),
+            new MissionInfo(18, MissionEnum.PROP, 3, true, 0, 4, "累计获得3个护盾道具", RoadProp.TYPE_SHIELD),
             new MissionInfo(19, MissionEnum.COIN, 500, false, 1000, 0, "在一次游戏中获得500金币"),
             new MissionInfo(20, MissionEnum.COIN, 800, false, 0, 5, "在一次游戏中获得800金币"),
             new MissionInfo(21, MissionEnum.COIN, 2000, true, 2000, 0, "累计获得2000金币"),

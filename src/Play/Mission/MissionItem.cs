@@ -51,13 +51,13 @@ namespace Play.Mission
                 {
                     tips = string.Format("获得{0}金币", info.Coin);
                     LocalStore.Coin += info.Coin;
-                    TalkingDataFacade.OnReward(info.Coin, "Mission_Coin");
+                    TalkingDataFacade.OnReward(info.Coin, TalkingDataFacade.REWARD_REASON_MISSION_COIN);
                 }
                 else
                 {
                     tips = string.Format("获得{0}钻石", info.Diamond);
                     LocalStore.Diamond += info.Diamond;
-                    TalkingDataFacade.OnReward(info.Diamond, "Mission_Diamond");
+                    TalkingDataFacade.OnReward(info.Diamond, TalkingDataFacade.REWARD_REASON_MISSION_DIAMOND);
                 }
 
                 global::UI.Play.System.SystemPanel.ShowTips(tips);

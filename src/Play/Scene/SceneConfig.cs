@@ -8,9 +8,9 @@ namespace Play.Scene
 
         static SceneConfig()
         {
-            DATA.Add("main", new SceneInfo("main", string.Empty, "audio/mus_main_2", "Play.Scene.Impl.Main.MainScene"));
-            DATA.Add("ball", new SceneInfo("ball", "scene/ballscene", "audio/mus_ball_2", "Play.Scene.Impl.Ball.BallScene"));
-            DATA.Add("battle", new SceneInfo("battle", string.Empty, "audio/mus_play", "Play.Scene.Impl.Battle.BattleScene"));    
+            DATA.Add(SceneNames.Main, new SceneInfo(SceneNames.Main, string.Empty, "audio/mus_main_2", "Play.Scene.Impl.Main.MainScene"));
+            DATA.Add(SceneNames.BALL, new SceneInfo(SceneNames.BALL, "scene/ballscene", "audio/mus_ball_2", "Play.Scene.Impl.Ball.BallScene"));
+            DATA.Add(SceneNames.Battle, new SceneInfo(SceneNames.Battle, string.Empty, "audio/mus_play", "Play.Scene.Impl.Battle.BattleScene"));    
         }
 
         public static SceneInfo GetSceneInfo(string sceneName)

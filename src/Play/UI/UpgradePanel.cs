@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UI.Play.System;
 using Ads;
+using Play.Road;
 
 namespace Play.UI
 {
@@ -22,10 +23,10 @@ namespace Play.UI
 
             mItems = new UpgradeItem[]
             {
-                new UpgradeItem(4, ResContent.Find("Content/Item_1")),
-                new UpgradeItem(7, ResContent.Find("Content/Item_2")),
-                new UpgradeItem(5, ResContent.Find("Content/Item_3")),
-                new UpgradeItem(6, ResContent.Find("Content/Item_4")),
+                new UpgradeItem(RoadProp.TYPE_MAGNET, ResContent.Find("Content/Item_1")),
+                new UpgradeItem(RoadProp.TYPE_2xMultiple, ResContent.Find("Content/Item_2")),
+                new UpgradeItem(RoadProp.TYPE_CLEANER, ResContent.Find("Content/Item_3")),
+                new UpgradeItem(RoadProp.TYPE_SHIELD, ResContent.Find("Content/Item_4")),
             };
 
             mBtnVideo = ResContent.Find("BtnVideo").gameObject;
@@ -49,7 +50,7 @@ namespace Play.UI
             {
                 CoroutineManager.Instance.SetTimeOut(0.1f, () => {
                     TalkingDataFacade.ReportADGetCoin();
-                    TalkingDataFacade.OnReward(800, "AdReward");
+                    TalkingDataFacade.OnReward(800, TalkingDataFacade.REWARD_REASON_AD);
                     LocalStore.Coin += 800;
                     SystemPanel.ShowTips(string.Format("Get {0} coins", 800));
                 });

@@ -47,7 +47,7 @@ namespace Play.Scene.Impl.Ball
                 CoroutineManager.Instance.SetTimeOut(0.1f, () =>
                 {
                     TalkingDataFacade.ReportADGetCoin();
-                    TalkingDataFacade.OnReward(800d, "AdReward");
+                    TalkingDataFacade.OnReward(800d, TalkingDataFacade.REWARD_REASON_AD);
                     LocalStore.Coin += 800;
                     SystemPanel.ShowTips(string.Format("Get {0} coins", 800));
                 });
@@ -61,7 +61,7 @@ namespace Play.Scene.Impl.Ball
 
         private void OnClickClose()
         {
-            SceneLoader.Instance.LoadScene("main");
+            SceneLoader.Instance.LoadScene(SceneNames.Main);
         }
 
         public void Show()

@@ -83,7 +83,7 @@ namespace Play.Scene.Impl.Ball
                 mItems[i].UpdateState();
             }
 
-            SceneLoader.Instance.LoadScene("main");
+            SceneLoader.Instance.LoadScene(SceneNames.Main);
         }
 
         private void OnTouchStart(Common.Event.IEvent evt)

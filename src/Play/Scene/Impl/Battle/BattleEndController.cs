@@ -56,9 +56,9 @@ namespace Play.Scene.Impl.Battle
             // 上报游戏数据分析
             TalkingDataFacade.ReportFinishGame(model.Score, model.Coin, model.Diamond, model.ReviveTimes);
             if (model.Coin > 0)
-                TalkingDataFacade.OnReward(model.Coin, "FinishGame_Coin");
+                TalkingDataFacade.OnReward(model.Coin, TalkingDataFacade.REWARD_REASON_FINISH_GAME_COIN);
             if (model.Diamond > 0)
-                TalkingDataFacade.OnReward(model.Diamond, "FinishGame_Diamond");
+                TalkingDataFacade.OnReward(model.Diamond, TalkingDataFacade.REWARD_REASON_FINISH_GAME_DIAMOND);
 
             // 结束场景，状态结算显示
             bool best = model.Score > LocalStore.BestScore;

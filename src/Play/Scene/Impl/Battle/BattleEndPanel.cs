@@ -67,7 +67,7 @@ namespace Play.Scene.Impl.Battle
 
         private void OnClickHome()
         {
-            SceneLoader.Instance.LoadScene("main");
+            SceneLoader.Instance.LoadScene(SceneNames.Main);
         }
 
         private void OnClickProp()
@@ -113,7 +113,7 @@ namespace Play.Scene.Impl.Battle
         
         public void Show()
         {
-            global::UI.UIManager.Instance.AddUI(this, 3);
+            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.Dialog);
         }
 
         public void Close()

@@ -152,7 +152,7 @@ namespace Play.Scene.Impl.Battle
 
         public void Show()
         {
-            global::UI.UIManager.Instance.AddUI(this, 3);
+            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.Dialog);
         }
 
         public void Close()

@@ -147,7 +147,7 @@ namespace Play.Scene.Impl.Battle
 
         public void Show()
         {
-            global::UI.UIManager.Instance.AddUI(this, 2);
+            global::UI.UIManager.Instance.AddUI(this, global::UI.UILayer.Base);
         }
 
         public void Close()

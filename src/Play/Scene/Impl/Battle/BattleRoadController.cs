@@ -99,14 +99,14 @@ namespace Play.Scene.Impl.Battle
                 {
                     // 障碍物
                     horizontals = RoadPropBuilder.GetRandomObstruct();
-                    propType = 1;
+                    propType = RoadProp.TYPE_OBSTRUCT;
                     mNextObstructIndex = mPropIndex + Random.Range(4, 7);
                     mCoinHorizontals = RoadPropBuilder.GetRandomCoin();
                 }
                 else
                 {
                     horizontals = mCoinHorizontals;
-                    propType = 2;
+                    propType = RoadProp.TYPE_COIN;
                 }
 
                 if (horizontals != null)
@@ -122,7 +122,7 @@ namespace Play.Scene.Impl.Battle
                 {
                     float value = Random.value;
                     if (value < 1f)
-                        mRequestProp.Add(3);
+                        mRequestProp.Add(RoadProp.TYPE_DIAMOND);
                     mNextDiamondIndex += 1000;
                 }
 
@@ -175,7 +175,7 @@ namespace Play.Scene.Impl.Battle
             {
                 int functionProp = GetRandomFunctionProp();
 
-                if (functionProp == 6)
+                if (functionProp == RoadProp.TYPE_SHIELD)
                 {
                     if (model.ShieldTimes > 0 || index - mPreShieldIndex < 500)
                         continue;

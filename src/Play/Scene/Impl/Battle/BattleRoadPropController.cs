@@ -58,19 +58,19 @@ namespace Play.Scene.Impl.Battle
             scene.RemoveRoadProp(prop);
             int type = prop.Type;
 
-            if (type == 1)
+            if (type == RoadProp.TYPE_OBSTRUCT)
             {
                 AddTrigger(new PropTrigger_Obstruct(scene, model, eventDispatcher), prop);
             }
-            else if (type == 2)
+            else if (type == RoadProp.TYPE_COIN)
             {
                 AddTrigger(new PropTrigger_Coin(scene, model, eventDispatcher), prop);
             }
-            else if (type == 3)
+            else if (type == RoadProp.TYPE_DIAMOND)
             {
                 AddTrigger(new PropTrigger_Diamond(scene, model, eventDispatcher), prop);
             }
-            else if (type == 4)
+            else if (type == RoadProp.TYPE_MAGNET)
             {
                 if (mMagnetTrigger == null)
                 {
@@ -84,9 +84,9 @@ namespace Play.Scene.Impl.Battle
 
                 EffectItem effect = EffectItemUtil.ShowEffect("battle/effect_hitprop", scene.ball.ResTransform, 1f);
                 AudioSound.PlayHitProp(effect.ResGameObject);
-                model.AddPropStatis(4);
+                model.AddPropStatis(RoadProp.TYPE_MAGNET);
             }
-            else if (type == 6)
+            else if (type == RoadProp.TYPE_SHIELD)
             {
                 if (mShieldTrigger == null)
                 {
@@ -100,23 +100,23 @@ namespace Play.Scene.Impl.Battle
 
                 EffectItem effect = EffectItemUtil.ShowEffect("battle/effect_hitprop", scene.ball.ResTransform, 1f);
                 AudioSound.PlayHitProp(effect.ResGameObject);
-                model.AddPropStatis(6);
+                model.AddPropStatis(RoadProp.TYPE_SHIELD);
             }
-            else if (type == 5)
+            else if (type == RoadProp.TYPE_CLEANER)
             {
                 AddTrigger(new PropTrigger_Cleaner(scene, model, eventDispatcher), prop);
 
                 EffectItem effect = EffectItemUtil.ShowEffect("battle/effect_hitprop", scene.ball.ResTransform, 1f);
                 AudioSound.PlayHitProp(effect.ResGameObject);
-                model.AddPropStatis(5);
+                model.AddPropStatis(RoadProp.TYPE_CLEANER);
             }
-            else if(type == 7)
+            else if(type == RoadProp.TYPE_2xMultiple)
             {
                 AddTrigger(new PropTrigger_2xMultiple(scene, model, eventDispatcher), prop);
 
                 EffectItem effect = EffectItemUtil.ShowEffect("battle/effect_hitprop", scene.ball.ResTransform, 1f);
                 AudioSound.PlayHitProp(effect.ResGameObject);
-                model.AddPropStatis(7);
+                model.AddPropStatis(RoadProp.TYPE_2xMultiple);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Play.Scene.Impl.Battle
                 for (int i = list.Count - 1; i >= 0; i--)
                 {
                     RoadProp prop = list[i];
-                    if (prop.Type == 1 && Vector3.Distance(prop.ResTransform.position, ballPos) <= 20f)
+                    if (prop.Type == RoadProp.TYPE_OBSTRUCT && Vector3.Distance(prop.ResTransform.position, ballPos) <= 20f)
                     {
                         CleanProp(prop);
                     }

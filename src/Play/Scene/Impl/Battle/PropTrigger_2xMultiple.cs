@@ -27,7 +27,7 @@ namespace Play.Scene.Impl.Battle
             base.OnTrigger(prop);
             ReleaseProp(prop);
 
-            var cfg = (MultiplePropLevelInfo)RoadPropConfig.GetLevelInfo(7, LocalStore.GetLevel(7));
+            var cfg = (MultiplePropLevelInfo)RoadPropConfig.GetLevelInfo(RoadProp.TYPE_2xMultiple, LocalStore.GetLevel(RoadProp.TYPE_2xMultiple));
             mLocationId = scene.roadManager.CreateLocation();
             mTotalDistance = cfg.Distance;
             mDistance = 0f;
@@ -72,9 +72,9 @@ namespace Play.Scene.Impl.Battle
                 for (int i = props.Count - 1; i >= 0; i--)
                 {
                     var prop = props[i];
-                    if (prop.Type == 2)
+                    if (prop.Type == RoadProp.TYPE_COIN)
                     {
-                        if (prop.ContainExtra(1))
+                        if (prop.ContainExtra(RoadPropExtra.COIN))
                         {
                             continue;
                         }
@@ -83,7 +83,7 @@ namespace Play.Scene.Impl.Battle
                         float distance = Vector3.Distance(pos, p);
                         if (distance < RADIUS)
                         {
-                            prop.AddExtra(1, COIN_MULTIPLE);
+                            prop.AddExtra(RoadPropExtra.COIN, COIN_MULTIPLE);
                             prop.SetScale(COIN_SCALE, 0.3f);
                         }
                     }

@@ -32,7 +32,7 @@ namespace Play.Scene.Impl.Battle
 
             ReleaseProp(prop);
 
-            var cfg = (CleanerPropLevelInfo)RoadPropConfig.GetLevelInfo(5, LocalStore.GetLevel(5));
+            var cfg = (CleanerPropLevelInfo)RoadPropConfig.GetLevelInfo(RoadProp.TYPE_CLEANER, LocalStore.GetLevel(RoadProp.TYPE_CLEANER));
             mLocationId = scene.roadManager.CreateLocation();
             mTotalDistance = cfg.Distance;
             mDistance = 0f;
@@ -126,7 +126,7 @@ namespace Play.Scene.Impl.Battle
                 for (int i = props.Count - 1; i >= 0; i--)
                 {
                     var prop = props[i];
-                    if (prop.Type == 1)
+                    if (prop.Type == RoadProp.TYPE_OBSTRUCT)
                     {
                         Vector3 p = prop.ResTransform.position;
                         if (p.x > min.x && p.x < max.x
@@ -137,7 +137,7 @@ namespace Play.Scene.Impl.Battle
                             var e = EffectItemUtil.ShowEffect("battle/effect_obstructexplosion", prop.ResTransform.position, prop.ResTransform.rotation, 2);
                             AudioSound.PlayObstructExplosion(e.ResGameObject);
 
-                            var item_prop = RoadProp.Create(2);
+                            var item_prop = RoadProp.Create(RoadProp.TYPE_COIN);
                             item_prop.ResTransform.position = prop.ResTransform.position;
                             item_prop.ResTransform.rotation = prop.ResTransform.rotation;
                             scene.AddRoadProp(item.Id, item_prop);

@@ -63,7 +63,7 @@ namespace Play.Scene.Impl.Battle
 
         private void AddCoin()
         {
-            var mul = mProp.GetExtra(1);
+            var mul = mProp.GetExtra(RoadPropExtra.COIN);
             int multiple = mul == null ? 1 : (int)mul;
             model.Coin += multiple;
         }
