@@ -50,8 +50,8 @@ namespace Play
         public static void Init()
         {
             string appId = "YOUR_TALKINGDATA_APP_ID";
-            string reportPolicy = "android";
-            TalkingDataGA.OnStart(appId, reportPolicy);
+            string channelId = "android";
+            TalkingDataGA.OnStart(appId, channelId);
             TDGAAccount account = TDGAAccount.SetAccount(TalkingDataGA.GetDeviceId());
             account.SetAccountType(AccountType.ANONYMOUS);
         }
@@ -159,9 +159,9 @@ namespace Play
             TalkingDataGA.OnEvent(actionId, param);
         }
 
-        public static void OnReward(double account, string reason)
+        public static void OnReward(double amount, string reason)
         {
-            TDGAVirtualCurrency.OnReward(account, reason);
+            TDGAVirtualCurrency.OnReward(amount, reason);
         }
 
         public static void OnPurchase(string item, int itemNumber, double price)

@@ -46,14 +46,14 @@ namespace UI
                 lastTopContainer.IsShowOnTop = false;
             }
 
-            UIContainer newuiContainer = new UIContainer(ui, uiLayer);
-            mUIMapping.Add(ui, newuiContainer);
-            Push(uiLayer, newuiContainer);
-            newuiContainer.Show(OnShowCompleted);
+            UIContainer newUIContainer = new UIContainer(ui, uiLayer);
+            mUIMapping.Add(ui, newUIContainer);
+            Push(uiLayer, newUIContainer);
+            newUIContainer.Show(OnShowCompleted);
 
             if (lastUILayer <= uiLayer)
             {
-                newuiContainer.IsShowOnTop = true;
+                newUIContainer.IsShowOnTop = true;
             }
         }
 

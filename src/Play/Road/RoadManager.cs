@@ -97,8 +97,8 @@ namespace Play.Road
 
             // 插入一段直线
             previousRoadTransform = this.mTransforms[this.mTransforms.Count - 1];
-            RoadItemContainer ltItem = RoadItemBuilder.BuildLine(STEP_SIZE, 10f, previousRoadTransform);
-            this.AddRoadItem(ltItem, true);
+            RoadItemContainer lineItem = RoadItemBuilder.BuildLine(STEP_SIZE, 10f, previousRoadTransform);
+            this.AddRoadItem(lineItem, true);
         }
 
         //私有方法

@@ -31,7 +31,7 @@ namespace Play.Road
         public const int TYPE_SHIELD = 6;
         public const int TYPE_2xMultiple = 7;
 
-        public static Pool<int, RoadProp> ROAD_ITEM_POOL = new Pool<int, RoadProp>(new RoadPropCreator());
+        public static Pool<int, RoadProp> ROAD_PROP_POOL = new Pool<int, RoadProp>(new RoadPropCreator());
 
         private TriggerBehaviour mBehaviour;
         // 自定义数据
@@ -188,12 +188,12 @@ namespace Play.Road
 
         public static RoadProp Create(int type)
         {
-            return RoadProp.ROAD_ITEM_POOL.Create(type);
+            return RoadProp.ROAD_PROP_POOL.Create(type);
         }
 
         public static void Release(RoadProp prop)
         {
-            RoadProp.ROAD_ITEM_POOL.Release(prop.Type, prop);
+            RoadProp.ROAD_PROP_POOL.Release(prop.Type, prop);
         }
     }
 

@@ -59,12 +59,12 @@ namespace Play.UI
                 if (LocalStore.Coin >= nextLvInfo.CostCoin)
                 {
                     LocalStore.Coin -= nextLvInfo.CostCoin;
-                    int level2 = level + 1;
-                    LocalStore.SetLevel(mType, level2);
+                    int nextLevel = level + 1;
+                    LocalStore.SetLevel(mType, nextLevel);
 
                     Update();
                     
-                    TalkingDataFacade.ReportUpgrade(mType, level2);
+                    TalkingDataFacade.ReportUpgrade(mType, nextLevel);
                 }
             }
             else
@@ -72,12 +72,12 @@ namespace Play.UI
                 if (LocalStore.Diamond >= nextLvInfo.CostGem)
                 {
                     LocalStore.Diamond -= nextLvInfo.CostGem;
-                    int level2 = level + 1;
-                    LocalStore.SetLevel(mType, level2);
+                    int nextLevel = level + 1;
+                    LocalStore.SetLevel(mType, nextLevel);
 
                     Update();
                     
-                    TalkingDataFacade.ReportUpgrade(mType, level2);
+                    TalkingDataFacade.ReportUpgrade(mType, nextLevel);
                 }
             }
         }

@@ -8,13 +8,10 @@ namespace Play.Scene.Impl.Ball
     using Common.Manager;
     using global::UI.Play.System;
     using Audio;
-    using System;
 
     public class BallPanel : TopbarUIBase
     {
         private GameObject mBtnVideo;
-
-        private static Action ad;
 
         public BallPanel() : base("ui/ballpanel")
         {

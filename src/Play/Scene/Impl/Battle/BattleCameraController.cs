@@ -41,16 +41,16 @@ namespace Play.Scene.Impl.Battle
         {
             // 将相机至为初始动画位置
             Transform transform = Camera.main.transform;
-            Vector3 vec3 = transform.position;
-            Quaternion quat = transform.rotation;
+            Vector3 startPos = transform.position;
+            Quaternion startRot = transform.rotation;
 
             // 将相机至为正确位置
             MoveCamera(false);
             Vector3 pos = transform.position;
             Quaternion rot = transform.rotation;
 
-            transform.position = vec3;
-            transform.rotation = quat;
+            transform.position = startPos;
+            transform.rotation = startRot;
 
             Sequence sequence = DOTween.Sequence();
             sequence.Append(transform.DORotateQuaternion(rot, 0.5f));

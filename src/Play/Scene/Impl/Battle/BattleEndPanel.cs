@@ -72,8 +72,7 @@ namespace Play.Scene.Impl.Battle
 
         private void OnClickProp()
         {
-            var punel = new Play.UI.UpgradePanel();
-            punel.Show();
+            new Play.UI.UpgradePanel().Show();
         }
 
         private void OnClickRank()

@@ -21,7 +21,7 @@ namespace Play.Scene.Impl.Battle
 
         private int mPreShieldIndex;
 
-        private System.Collections.Generic.List<RoadProp> TMP_ROADPROPS = new System.Collections.Generic.List<RoadProp>(5);
+        private System.Collections.Generic.List<RoadProp> mTmpRoadProps = new System.Collections.Generic.List<RoadProp>(5);
         private System.Collections.Generic.List<int> mRequestProp = new System.Collections.Generic.List<int>(5);
 
         public BattleRoadController(BattleScene scene, BattleModel model, EventDispatcher eventDispatcher)
@@ -84,7 +84,7 @@ namespace Play.Scene.Impl.Battle
             RoadItemData data = (RoadItemData)evt.Data;
             RoadItemContainer container = data.roadItem;
 
-            TMP_ROADPROPS.Clear();
+            mTmpRoadProps.Clear();
 
             int i = mItemOffset + 1;
             for (; i <= container.RoadTransforms.Count - 1; i++)
@@ -110,7 +110,7 @@ namespace Play.Scene.Impl.Battle
                 }
 
                 if (horizontals != null)
-                    CreateProps(propType, horizontals, roadTransform, ref TMP_ROADPROPS);
+                    CreateProps(propType, horizontals, roadTransform, ref mTmpRoadProps);
 
                 if (mPropIndex == mNextFunctionIndex)
                 {
@@ -135,19 +135,19 @@ namespace Play.Scene.Impl.Battle
 
                         if (horizontals == null)
                         {
-                            CreateProp(prop, 0.5f, roadTransform, ref TMP_ROADPROPS);
+                            CreateProp(prop, 0.5f, roadTransform, ref mTmpRoadProps);
                         }
                         else
                         {
-                            CreateProp(prop, (horizontals[0] + 0.5f) % 1f, roadTransform, ref TMP_ROADPROPS);
+                            CreateProp(prop, (horizontals[0] + 0.5f) % 1f, roadTransform, ref mTmpRoadProps);
                         }
                     }
                 }
             }
 
             mItemOffset = (i - 1) - (container.RoadTransforms.Count - 1);
-            scene.AddRoadProp(container.Id, TMP_ROADPROPS);
-            TMP_ROADPROPS.Clear();
+            scene.AddRoadProp(container.Id, mTmpRoadProps);
+            mTmpRoadProps.Clear();
         }
 
         private void CreateProps(int propType, float[] horizontals, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)

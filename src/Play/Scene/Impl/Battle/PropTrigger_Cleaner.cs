@@ -137,10 +137,10 @@ namespace Play.Scene.Impl.Battle
                             var e = EffectItemUtil.ShowEffect("battle/effect_obstructexplosion", prop.ResTransform.position, prop.ResTransform.rotation, 2);
                             AudioSound.PlayObstructExplosion(e.ResGameObject);
 
-                            var item_prop = RoadProp.Create(RoadProp.TYPE_COIN);
-                            item_prop.ResTransform.position = prop.ResTransform.position;
-                            item_prop.ResTransform.rotation = prop.ResTransform.rotation;
-                            scene.AddRoadProp(item.Id, item_prop);
+                            var coinProp = RoadProp.Create(RoadProp.TYPE_COIN);
+                            coinProp.ResTransform.position = prop.ResTransform.position;
+                            coinProp.ResTransform.rotation = prop.ResTransform.rotation;
+                            scene.AddRoadProp(item.Id, coinProp);
 
                             ReleaseProp(prop);
                         }
