@@ -132,7 +132,7 @@ namespace Play
 		{
 			mCoin = PlayerPrefs.GetInt(KEY_COIN, 0);
 			mDiamond = PlayerPrefs.GetInt(KEY_GEM, 0);
-			mBgMusicEnable = PlayerPrefs.GetInt(KEY_BGMUSIC, 1) == 1 ? true : false;
+			mBgMusicEnable = PlayerPrefs.GetInt(KEY_BGMUSIC, 1) == 1;
 			mSoundEnable = PlayerPrefs.GetInt(KEY_SOUND, 1) == 1;
 			mBestScore = PlayerPrefs.GetInt(KEY_BESTSCORE, 0);
 			mBallId = PlayerPrefs.GetInt(KEY_BALL, 1);

@@ -111,7 +111,7 @@ namespace Play.Road
                     break;
             }
 
-            return GameObject.Instantiate(Resources.Load<GameObject>(resPath)) as GameObject;
+            return GameObject.Instantiate(Resources.Load<GameObject>(resPath));
         }
 
         public void SetScale(float scale, float crossFade)
@@ -140,11 +140,7 @@ namespace Play.Road
         public object GetExtra(int key)
         {
             object value;
-            if (this.mExtraMapping.TryGetValue(key, out value))
-            {
-                return value;
-            }
-
+            this.mExtraMapping.TryGetValue(key, out value);
             return value;
         }
 

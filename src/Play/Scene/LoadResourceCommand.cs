@@ -13,7 +13,7 @@ namespace Play.Scene
             // 加载新进入场景所需的资源
             if (!string.IsNullOrEmpty(sInfo.ResPath))
             {
-                GameObject go = GameObject.Instantiate(Resources.Load<GameObject>(sInfo.ResPath)) as GameObject;
+                GameObject go = GameObject.Instantiate(Resources.Load<GameObject>(sInfo.ResPath));
                 this.content.gameObject = go;
             }
             this.Success(this.content);

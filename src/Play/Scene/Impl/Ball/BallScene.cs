@@ -88,8 +88,6 @@ namespace Play.Scene.Impl.Ball
 
         private void OnTouchStart(Common.Event.IEvent evt)
         {
-            TouchData evtData = (TouchData)evt.Data;
-
             mEase = false;
             mTouch = !global::UI.UIManager.Instance.IsPointerOverGameObject();
         }

@@ -110,7 +110,7 @@ namespace Play.Scene.Impl.Battle
                 }
 
                 if (horizontals != null)
-                    CreateProps(propType, horizontals, roadTransform, ref mTmpRoadProps);
+                    CreateProps(propType, horizontals, roadTransform, mTmpRoadProps);
 
                 if (mPropIndex == mNextFunctionIndex)
                 {
@@ -135,11 +135,11 @@ namespace Play.Scene.Impl.Battle
 
                         if (horizontals == null)
                         {
-                            CreateProp(prop, 0.5f, roadTransform, ref mTmpRoadProps);
+                            CreateProp(prop, 0.5f, roadTransform, mTmpRoadProps);
                         }
                         else
                         {
-                            CreateProp(prop, (horizontals[0] + 0.5f) % 1f, roadTransform, ref mTmpRoadProps);
+                            CreateProp(prop, (horizontals[0] + 0.5f) % 1f, roadTransform, mTmpRoadProps);
                         }
                     }
                 }
@@ -150,15 +150,15 @@ namespace Play.Scene.Impl.Battle
             mTmpRoadProps.Clear();
         }
 
-        private void CreateProps(int propType, float[] horizontals, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
+        private void CreateProps(int propType, float[] horizontals, RoadTransform roadTransform, System.Collections.Generic.List<RoadProp> list)
         {
             for (int i = 0, length = horizontals.Length; i < length; i++)
             {
-                CreateProp(propType, horizontals[i], roadTransform, ref list);
+                CreateProp(propType, horizontals[i], roadTransform, list);
             }
         }
 
-        private void CreateProp(int propType, float horizontal, RoadTransform roadTransform, ref System.Collections.Generic.List<RoadProp> list)
+        private void CreateProp(int propType, float horizontal, RoadTransform roadTransform, System.Collections.Generic.List<RoadProp> list)
         {
             float handleHorizontal = horizontal * 0.8f * 2 - 0.8f;
             RoadProp prop = RoadProp.Create(propType);
