@@ -1,4 +1,4 @@
-// One test per job of the design ("Jobs"), each driven as the player drives the game.
+// One test per job the game does, each driven as the player drives the game.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +21,7 @@ using Xunit;
 public class JobTests
 {
     [Fact]
-    public void Job01_StartShowsMainRollsTheBallInAndOpensTodaysMissionsOnce()
+    public void StartShowsMainRollsTheBallInAndOpensTodaysMissionsOnce()
     {
         SceneLoader.Instance.LoadScene(SceneNames.BALL);
         G.Frame();
@@ -54,7 +54,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_SettingsSwitchesFlipAreSavedAndReachTheAudio()
+    public void SettingsSwitchesFlipAreSavedAndReachTheAudio()
     {
         LocalStore.BgMusicEnable = true;
         LocalStore.SoundEnable = true;
@@ -84,7 +84,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_UpgradePanelShowsLevelsAndUpgradesForCoinsOrGems()
+    public void UpgradePanelShowsLevelsAndUpgradesForCoinsOrGems()
     {
         G.Home();
         LocalStore.SetLevel(4, 0);
@@ -123,7 +123,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_BallShopScrollsBuysAndPicksTheBallForMainAndBattle()
+    public void BallShopScrollsBuysAndPicksTheBallForMainAndBattle()
     {
         PlayerPrefs.SetInt("ball", 1);
         PlayerPrefs.SetInt("ball_state", 0);
@@ -160,7 +160,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_MissionsMoveAfterARunPayTheBonusOnceAndRenewOnANewDay()
+    public void MissionsMoveAfterARunPayTheBonusOnceAndRenewOnANewDay()
     {
         G.SetMissions(3, 23, 25);
         G.StartBattle();
@@ -196,7 +196,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_BattleStartsOnADragBuildsTheRoadSteersCollectsAndSpeedsUp()
+    public void BattleStartsOnADragBuildsTheRoadSteersCollectsAndSpeedsUp()
     {
         UnityEngine.Random.InitState(6);
         G.Home();
@@ -233,7 +233,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_PowerUpsShieldCleanDoubleAndPullAndAreCounted()
+    public void PowerUpsShieldCleanDoubleAndPullAndAreCounted()
     {
         LocalStore.SetLevel(4, 0);
         LocalStore.SetLevel(6, 0);
@@ -274,7 +274,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_AHitShowsTheLosePanelAndReviveCostsDoublingDiamondsOrAVideo()
+    public void AHitShowsTheLosePanelAndReviveCostsDoublingDiamondsOrAVideo()
     {
         G.StartBattle();
         LocalStore.Diamond = 5;
@@ -314,7 +314,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_EndPanelShowsScoreRecordAndCoinsAndItsButtonsWork()
+    public void EndPanelShowsScoreRecordAndCoinsAndItsButtonsWork()
     {
         LocalStore.BestScore = 0;
         G.StartBattle();
@@ -360,7 +360,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_SavedDataSurvivesARestartAndAnalyticsAreReported()
+    public void SavedDataSurvivesARestartAndAnalyticsAreReported()
     {
         G.SetMissions(1, 2, 3);
         LocalStore.Coin = 4321;
@@ -388,7 +388,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_SystemTipsConfirmAndChargePanelsOpenAndClose()
+    public void SystemTipsConfirmAndChargePanelsOpenAndClose()
     {
         G.Home();
         SystemPanel.ShowTips("你好");
@@ -413,7 +413,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_EditorTestScriptsStartMissionsAndSaveASnapshotOnKeyA()
+    public void EditorTestScriptsStartMissionsAndSaveASnapshotOnKeyA()
     {
         G.Home();
         PlayerPrefs.SetString("mission", "");
